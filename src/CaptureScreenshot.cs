@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+public class CaptureScreenshot : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Input.GetKey(KeyCode.Z))
+        {
+            ScreenCapture.CaptureScreenshot(getPath());
+            Debug.Log("taken screenshot");
+        }
+    }
+
+    private string getPath()
+    {
+        var date1 = DateTime.Now.ToString("yyyyMMdd");
+        var date2 = DateTime.Now.ToString("HHmmss");
+        
+        return Application.persistentDataPath + "/Screenshot" +  gameObject.name + " " + date1+date2 + ".png";
+    }
+}

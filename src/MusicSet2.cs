@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class MusicSet2 : MonoBehaviour
+{
+    public AudioClip introClip;
+    public AudioClip loopClip;
+    public bool useFade = true;
+    public bool playOnAwake = true;
+
+    /// <summary>
+    /// Hands the clips to the first SequencedMusicPlayer2 found; with none in the scene, nothing
+    /// plays.
+    /// </summary>
+    void Start()
+    {
+        if (playOnAwake)
+        {
+            var player = FindObjectOfType<SequencedMusicPlayer2>();
+
+            if(player != null)
+            {
+                player.SetTracks(this);
+            }
+        }
+    }
+}

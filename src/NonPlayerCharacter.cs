@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class NonPlayerCharacter : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

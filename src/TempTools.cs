@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TempTools {
+
+    static public void SortChildrenByName()
+    {
+    }
+}
