@@ -44,7 +44,7 @@ public class AwarenessIndicator : MonoBehaviour
         Color Unconscious = new Color(0, 0, 1, 1);
 
 
-        if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Unaware)
+        if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Calm)
         {
 
             m_MyLight.color = Alarmed;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class AwarenessSign : MonoBehaviour
 {
     [SerializeField]
-    private node_AI m_GuardCharacter;
+    private GuardCharacter m_GuardCharacter;
     [SerializeField]
     private GameObject m_SignExcla;
     [SerializeField]
@@ -24,7 +24,7 @@ public class AwarenessSign : MonoBehaviour
 
     private void IndicateAwareness()
     {
-        if (m_GuardCharacter.m_ActiveAwarenessLevel == node_AI.AwarenessLevel.Cautious)
+        if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Cautious)
         {
             if(m_SignQustion)
             {
@@ -35,7 +35,7 @@ public class AwarenessSign : MonoBehaviour
                 m_SignExcla.SetActive(false);
             }
         }
-        else if (m_GuardCharacter.m_ActiveAwarenessLevel == node_AI.AwarenessLevel.Alarmed)
+        else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Alarmed)
         {
             if (m_SignQustion)
             {

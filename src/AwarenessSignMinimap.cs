@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AwarenessSignMinimap : MonoBehaviour
 {
-    [SerializeField] private node_AI m_GuardCharacter;
+    [SerializeField] private GuardCharacter m_GuardCharacter;
 
     [SerializeField] private GameObject m_SignExcla;
     [SerializeField] private GameObject m_SignQustion;
@@ -18,7 +18,7 @@ public class AwarenessSignMinimap : MonoBehaviour
     }
     private void IndicateAwareness()
     {
-        if (m_GuardCharacter.m_ActiveAwarenessLevel == node_AI.AwarenessLevel.Calm)
+        if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Calm)
         {
             if (m_SignNormal)
             {
@@ -33,7 +33,7 @@ public class AwarenessSignMinimap : MonoBehaviour
                 m_SignExcla.SetActive(false);
             }
         }
-        if (m_GuardCharacter.m_ActiveAwarenessLevel == node_AI.AwarenessLevel.Cautious)
+        if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Cautious)
         {
             if(m_SignQustion)
             {
@@ -44,7 +44,7 @@ public class AwarenessSignMinimap : MonoBehaviour
                 m_SignExcla.SetActive(false);
             }
         }
-        else if (m_GuardCharacter.m_ActiveAwarenessLevel == node_AI.AwarenessLevel.Alarmed)
+        else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Alarmed)
         {
             if (m_SignQustion)
             {

@@ -1,4 +1,3 @@
-using Assets.QuanoRo.Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -170,6 +170,10 @@ public class InteractableItem : MonoBehaviour {
 		playOnDrop.PlayOneShot(playOnDrop.clip);
 	}
 
+	protected void PlayAudio(AudioClip clip) {
+		source.PlayOneShot(clip);
+	}
+
 	protected void PlayAudio(AudioClip clip, string subtitle) {
 		//so we call the sound here from the voice player
 		VoicePlayer.Instance.PlaySound(clip, subtitle);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Schemas.PlayingGames;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -140,11 +140,11 @@ public class PlayerCharacter : MonoBehaviour
                         m_TapToPunch.SetActive(false);
                 }
 
-                if (hitObject.collider.gameObject.GetComponent<node_AI>())
+                if (hitObject.collider.gameObject.GetComponent<GuardCharacter>())
                 {
-                    node_AI guard = hitObject.collider.gameObject.GetComponent<node_AI>();
+                    GuardCharacter guard = hitObject.collider.gameObject.GetComponent<GuardCharacter>();
                     float npcPlayerAngle = Vector3.Angle(transform.forward, guard.transform.forward);
-                    if (npcPlayerAngle < m_MaxPunchAngle && guard.m_ActiveAwarenessLevel != node_AI.AwarenessLevel.KnockedOut)
+                    if (npcPlayerAngle < m_MaxPunchAngle && guard.m_ActiveAwarenessLevel != GuardCharacter.AwarenessLevel.KnockedOut)
                     {
                         m_TapToPunch.SetActive(true);
 

@@ -1,0 +1,72 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Plays the intro clip once, then the loop clip looping, on its AudioSource.
+/// </summary>
+[RequireComponent(typeof(AudioSource))]
+public class SequencedMusicPlayer : MonoBehaviour
+{
+    [SerializeField] private float fadeInTime = 2f;
+    private AudioSource source;
+
+    public float volume
+    {
+        get { return Source.volume; }
+        set { Source.volume = value; }
+    }
+
+    private AudioSource Source
+    {
+        get
+        {
+            if (source == null)
+            {
+                source = GetComponent<AudioSource>();
+            }
+            return source;
+        }
+    }
+
+    public void SetTracks(MusicSet set)
+    {
+        PlayTracks(set.introClip, set.loopClip, set.useFade);
+    }
+
+    protected void PlayTracks(AudioClip introClip, AudioClip loopClip, bool useFade)
+    {
+        StopAllCoroutines();
+        StartCoroutine(_Play(introClip, loopClip));
+        if (useFade)
+        {
+            StartCoroutine(_FadeIn());
+        }
+    }
+
+    IEnumerator _Play(AudioClip introClip, AudioClip loopClip)
+    {
+        if (introClip != null)
+        {
+            Source.loop = false;
+            Source.clip = introClip;
+            Source.Play();
+            while (Source.isPlaying)
+            {
+                yield return null;
+            }
+        }
+        Source.loop = true;
+        Source.clip = loopClip;
+        Source.Play();
+    }
+
+    IEnumerator _FadeIn()
+    {
+        for (float t = 0; t < fadeInTime; t += Time.deltaTime)
+        {
+            volume = t / fadeInTime;
+            yield return null;
+        }
+        volume = 1f;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SequencedMusicPlayer2 : SequencedMusicPlayer
+{
+    public void SetTracks(MusicSet2 set)
+    {
+        PlayTracks(set.introClip, set.loopClip, set.useFade);
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine's PlayableDirector (UnityEngine.Playables): a timeline clock, no tracks are evaluated.
+namespace UnityEngine.Playables
+{
+    public enum PlayState { Paused, Playing }
+
+    public class PlayableDirector : Behaviour
+    {
+        public double time { get; set; }
+        public PlayState state { get; private set; }
+
+        public void Play() { state = PlayState.Playing; }
+        public void Pause() { state = PlayState.Paused; }
+        public void Stop() { state = PlayState.Paused; time = 0.0; }
+
+        internal override void EngineTick() { if (state == PlayState.Playing) time += Time.deltaTime; }
+    }
+}
