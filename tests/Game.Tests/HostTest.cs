@@ -10,16 +10,21 @@ public abstract class HostTest : IDisposable
 {
     protected readonly List<string> Logs = new List<string>();
 
+    static readonly Dictionary<FieldInfo, object> s_AtLaunch = new Dictionary<FieldInfo, object>();
+
+    static HostTest()
+    {
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+            if (!type.ContainsGenericParameters)
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) s_AtLaunch[f] = f.GetValue(null);
+    }
+
     protected HostTest()
     {
         Engine.Reset();
-        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
-        {
-            if (type.ContainsGenericParameters) continue;
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
-        }
+        foreach (KeyValuePair<FieldInfo, object> kv in s_AtLaunch)
+            kv.Key.SetValue(null, kv.Value is System.Collections.ICollection && !(kv.Value is Array) ? Activator.CreateInstance(kv.Value.GetType()) : kv.Value);
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         Application.logMessageReceived += (text, stack, type) => Logs.Add(text);
     }
