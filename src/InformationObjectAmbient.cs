@@ -2,7 +2,7 @@ using UnityEngine;
 
 public sealed class InformationObjectAmbient : InformationObjectBase 
 {
-	UIAmbientText ui;
+	[SerializeField] UIAmbientText ui;
 	public string header;
 	private bool activated;
 
