@@ -4,8 +4,17 @@ using UnityEngine;
 /// <summary>
 /// Plays the intro clip once, then the loop clip looping, on its AudioSource.
 /// </summary>
+public class SequencedMusicPlayer : SequencedMusicPlayerBase
+{
+    public void SetTracks(MusicSet set)
+    {
+        PlayTracks(set.introClip, set.loopClip, set.useFade);
+    }
+}
+
+// Shared by both players, so a MusicSet never finds a SequencedMusicPlayer2.
 [RequireComponent(typeof(AudioSource))]
-public class SequencedMusicPlayer : MonoBehaviour
+public abstract class SequencedMusicPlayerBase : MonoBehaviour
 {
     [SerializeField] private float fadeInTime = 2f;
     private AudioSource source;
@@ -26,11 +35,6 @@ public class SequencedMusicPlayer : MonoBehaviour
             }
             return source;
         }
-    }
-
-    public void SetTracks(MusicSet set)
-    {
-        PlayTracks(set.introClip, set.loopClip, set.useFade);
     }
 
     protected void PlayTracks(AudioClip introClip, AudioClip loopClip, bool useFade)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SequencedMusicPlayer2 : SequencedMusicPlayer
+public class SequencedMusicPlayer2 : SequencedMusicPlayerBase
 {
     public void SetTracks(MusicSet2 set)
     {

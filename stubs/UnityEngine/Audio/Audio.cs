@@ -78,7 +78,8 @@ namespace UnityEngine.Audio
 
     public class AudioMixerSnapshot : Object
     {
-        public AudioMixer audioMixer { get { return AudioMixer.Default; } }
+        AudioMixer m_Mixer;
+        public AudioMixer audioMixer { get { return m_Mixer ?? AudioMixer.Default; } set { m_Mixer = value; } }
 
         public void TransitionTo(float timeToReach)
         {

@@ -98,6 +98,7 @@ namespace UnityEngine
             logMessageReceived = null;
             platform = RuntimePlatform.LinuxPlayer;
             persistentDataPath = DefaultDataPath();
+            dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
             targetFrameRate = -1;
         }
     }

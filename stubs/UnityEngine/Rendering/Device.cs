@@ -28,6 +28,7 @@ namespace UnityEngine
         public static void CaptureScreenshot(string filename, int superSize)
         {
             int scale = Math.Max(1, superSize);
+            if (Application.isMobilePlatform) filename = Path.Combine(Application.persistentDataPath, filename);
             File.WriteAllBytes(filename, BlankPng(Screen.width * scale, Screen.height * scale));
         }
 
