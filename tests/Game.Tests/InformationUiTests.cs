@@ -7,12 +7,6 @@ using Xunit;
 
 public abstract class UiHostTest : HostTest
 {
-    protected UiHostTest()
-    {
-        InformationObject.InformationObjects = new List<InformationObject>();
-        InformationObjectBase.InformationObjects = new List<InformationObjectBase>();
-    }
-
     protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) { Assert.True(Vector3.Distance(expected, actual) < tolerance, actual.ToString()); }
     protected static void Turned(Quaternion expected, Transform t) { Assert.True(Quaternion.Angle(expected, t.rotation) < 0.1f, t.eulerAngles.ToString()); }
 
