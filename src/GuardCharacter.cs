@@ -276,7 +276,8 @@ public class GuardCharacter : MonoBehaviour
 
     public void SignalFromSecurityCam(Vector3 pos)
     {
-        m_StartInvestigation = true;
+        m_GuardNavigation.MoveNPC();
+        StartCoroutine(_Investigate(pos));
     }
 
     private void OnDrawGizmos()

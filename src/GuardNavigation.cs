@@ -138,6 +138,10 @@ public class GuardNavigation : MonoBehaviour {
             {
                 locomotion.Do(0, 0);
             }
+            else
+            {
+                locomotion.Do(speed, angle);
+            }
         }
     }
 

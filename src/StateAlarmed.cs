@@ -25,6 +25,7 @@ public class StateAlarmed : NPCBaseFSM
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         base.OnStateEnter(animator, stateInfo, layerIndex);
+        myTimer = 0f;
         CallForBackup();
         NPCAIref.SeenIndicator(1);
     }
