@@ -16,9 +16,8 @@ public class CountdownTimer : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Shows the value before this frame's subtraction. 125.7 s displays as "2:5", since
-        // seconds are not padded.
-        string timeString = "" + (int)m_Seconds / 60 + ":" + (int)m_Seconds % 60;
+        // Shows the value before this frame's subtraction.
+        string timeString = "" + (int)m_Seconds / 60 + ":" + ((int)m_Seconds % 60).ToString("00");
         m_Seconds -= Time.deltaTime; //subtracts 1 per second
 
         m_CountdownText.text = timeString;

@@ -488,7 +488,10 @@ public class Inventory : MonoBehaviour
 			int i = 0;
 			while (i < Inventory.Instance.inventorySlotsAmount)
 			{
-				Inventory.Instance.PickupItem(this.slots[i].itemID);
+				if (this.slots[i].containsItem)
+				{
+					Inventory.Instance.PickupItem(this.slots[i].itemID);
+				}
 				if (InteractablePickup.pickupItems.ContainsKey(this.slots[i].itemID))
 				{
 					UnityEngine.Object.Destroy(InteractablePickup.pickupItems[this.slots[i].itemID].gameObject);
