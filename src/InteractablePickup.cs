@@ -668,6 +668,7 @@ public class InteractablePickup : InteractableItem
         if (GetComponent<Rigidbody>())
         {
             GetComponent<Rigidbody>().isKinematic = false;
+            StartCoroutine(AddForce(GetComponent<Rigidbody>()));
         }
 
         foreach (Collider c in GetComponents<Collider>())
