@@ -137,7 +137,7 @@ public class InteractableItem : MonoBehaviour {
 		return true;
 	}
 
-	void Update() {
+	protected void Update() {
 		if (debugActivate) {
 			debugActivate = false;
 			Activate();

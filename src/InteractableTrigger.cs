@@ -10,6 +10,7 @@ public class InteractableTrigger : InteractableItem
 
     void Update()
     {
+        base.Update();
         // The voice line plays once: playedSound is set before the coroutine starts, so later
         // frames with every item held start no second one. An empty requireItemIDList never plays
         // it.

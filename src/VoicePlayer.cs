@@ -7,7 +7,7 @@ public class VoicePlayer : MonoBehaviour {
 
     AudioSource voiceAudio;
 
-    float lastAudio;
+    float lastAudio = float.NegativeInfinity;
 
     float currentAudio = 5f;
 
@@ -26,8 +26,8 @@ public class VoicePlayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Lines within 3 s of the last accepted one are dropped, not queued. lastAudio starts at 0, so
-    /// nothing plays in the first 3 s. An accepted line stops the current one.
+    /// Lines within 3 s of the last accepted one are dropped, not queued. An accepted line stops the
+    /// current one.
     /// </summary>
     public void PlaySound(AudioClip audioClip, string subtitleText)
     {
