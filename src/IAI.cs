@@ -1,0 +1,4 @@
+public interface IAI
+{
+    void IAmHit();
+}

@@ -1,0 +1,5 @@
+public interface ICollider
+{
+    void Entered();
+    void Exited();
+}

@@ -1,0 +1,4 @@
+public interface IHitter
+{
+    void HitNPC();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IThrowable
+{
+    void Thrown(Vector3 throwVector);
+}
