@@ -1,20 +1,5 @@
-// Stand-in for the Unity engine's UnityEngine.Events delegates and events.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine's UnityEngine.Events delegates.
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-    [Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> m_Calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        public void Invoke() { foreach (UnityAction call in m_Calls.ToArray()) call(); }
-    }
 }

@@ -9,14 +9,13 @@ namespace UnityEngine
         None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, Mouse0 = 323, Mouse1
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
@@ -34,7 +33,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; }
         public float trueHeading { get; set; }
-        public float magneticHeading { get; set; }
     }
 
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
@@ -45,25 +43,19 @@ namespace UnityEngine
         public float longitude { get; set; }
         public float altitude { get; set; }
         public float horizontalAccuracy { get; set; }
-        public float verticalAccuracy { get; set; }
-        public double timestamp { get; set; }
     }
 
     public class LocationService
     {
-        public bool isEnabledByUser { get; set; } = true;
         public LocationServiceStatus status { get; set; } = LocationServiceStatus.Stopped;
         public LocationInfo lastData { get; set; }
-        public void Start() { Start(10f, 10f); }
-        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { if (isEnabledByUser) status = LocationServiceStatus.Running; }
-        public void Stop() { status = LocationServiceStatus.Stopped; }
+        public void Start() { status = LocationServiceStatus.Running; }
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static Touch[] s_Touches = new Touch[0];
 
@@ -74,7 +66,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed)
         {
             if (pressed && s_Held.Add(key)) s_Down.Add(key);
-            if (!pressed && s_Held.Remove(key)) s_Up.Add(key);
+            if (!pressed) s_Held.Remove(key);
         }
         public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
         public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
@@ -84,25 +76,16 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
         static KeyCode KeyOf(string name) { return name == "space" ? KeyCode.Space : name == "escape" ? KeyCode.Escape : (KeyCode)System.Enum.Parse(typeof(KeyCode), name, true); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool anyKey { get { return s_Held.Count > 0 || s_Touches.Length > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
 
-        internal static void EndOfFrame() { s_Down.Clear(); s_Up.Clear(); }
+        internal static void EndOfFrame() { s_Down.Clear(); }
         internal static void Reset()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axes.Clear();
+            s_Held.Clear(); s_Down.Clear(); s_Axes.Clear();
             s_Touches = new Touch[0];
-            mousePosition = Vector3.zero;
             gyro = new Gyroscope();
             compass = new Compass();
             location = new LocationService();

@@ -14,14 +14,11 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
-        internal static float s_LevelLoadTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return Engine.InFixedUpdate ? fixedDeltaTime : s_DeltaTime; } }
         public static float smoothDeltaTime { get { return s_SmoothDeltaTime; } }
-        public static float fixedTime { get { return time; } }
 
         internal static void Advance(float dt)
         {
@@ -36,7 +33,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = s_DeltaTime = s_SmoothDeltaTime = m_FixedAccumulator = s_LevelLoadTime = 0f;
+            time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = s_DeltaTime = s_SmoothDeltaTime = m_FixedAccumulator = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -48,19 +45,11 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         static void Write(LogType type, object message, string stackTrace = "")
         {
@@ -80,11 +69,8 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = DefaultDataPath();
         public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
         static string DefaultDataPath()
         {
@@ -105,17 +91,10 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
-        public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+        static readonly Dictionary<string, int> s_Values = new Dictionary<string, int>();
+        public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
-        public static void SetFloat(string key, float value) { s_Values[key] = value; }
-        public static void SetString(string key, string value) { s_Values[key] = value; }
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
-        public static void Save() { }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -124,10 +103,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 160f; } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
+        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
         internal static void Reset() { SetResolution(1920, 1080, true); sleepTimeout = SleepTimeout.SystemSetting; }
     }
 
@@ -140,7 +117,6 @@ namespace UnityEngine
     {
         static Dictionary<int, string> s_Names;
         int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
@@ -163,7 +139,6 @@ namespace UnityEngine
             }
         }
         public static int NameToLayer(string layerName) { foreach (var kv in Names) if (kv.Value == layerName) return kv.Key; return -1; }
-        public static string LayerToName(int layer) { return Names.TryGetValue(layer, out string n) ? n : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -13,9 +13,6 @@ namespace UnityEngine.SceneManagement
         internal int m_Handle;
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return m_Handle == SceneManager.GetActiveScene().m_Handle; } }
-        public bool IsValid() { return m_Handle != 0; }
-        public GameObject[] GetRootGameObjects() { int h = m_Handle; return Engine.Objects.Where(g => g.m_Scene.m_Handle == h && g.transform.parent == null && !g.m_DontDestroy).ToArray(); }
         public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
         public override bool Equals(object other) { return other is Scene s && s == this; }
@@ -30,7 +27,6 @@ namespace UnityEngine.SceneManagement
         static int s_NextHandle = 2;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings { get { return s_Scenes.Count; } }
 
         public static void AddScene(string name, Action build) { s_Scenes.Add((name, build)); }
         public static Scene GetActiveScene() { return s_Active; }
@@ -71,7 +67,7 @@ namespace UnityEngine.SceneManagement
                 if (!s_Pending.Contains(p)) continue;
                 if (p.op == null) { s_Pending.Remove(p); Load(p.index); continue; }
                 p.op.m_Progress = Mathf.Min(0.9f, p.op.m_Progress + 0.1f);
-                if (p.op.m_Progress >= 0.9f - Engine.Epsilon && p.op.allowSceneActivation)
+                if (p.op.m_Progress >= 0.9f - Engine.Epsilon)
                 {
                     s_Pending.Remove(p);
                     Load(p.index);
@@ -84,7 +80,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in Engine.Objects.Where(g => g.transform.parent == null && !g.m_DontDestroy).ToList()) Engine.DestroyNow(go);
             s_Active = new Scene { m_Handle = s_NextHandle++, name = s_Scenes[index].name, buildIndex = index };
-            Time.s_LevelLoadTime = Time.time;
             Engine.BeginDeferred();
             try { s_Scenes[index].build?.Invoke(); }
             finally { Engine.EndDeferred(); }

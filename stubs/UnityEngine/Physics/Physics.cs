@@ -43,7 +43,6 @@ namespace UnityEngine
             var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
             if (ignore) s_IgnoredLayers.Add(key); else s_IgnoredLayers.Remove(key);
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_IgnoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2))); }
 
         static IEnumerable<Collider> Colliders(int layerMask)
         {

@@ -75,7 +75,6 @@ namespace UnityEngine
         public int positionCount { get { return m_Positions.Length; } set { System.Array.Resize(ref m_Positions, value); } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     public class MeshFilter : Component

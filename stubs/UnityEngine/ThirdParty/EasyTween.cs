@@ -16,5 +16,4 @@ public class EasyTween : MonoBehaviour
     }
 
     public void OpenCloseObjectAnimation() { m_Opened = !m_Opened; }
-    public bool IsObjectOpened() { return m_Opened; }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UI package (UnityEngine.UI): graphics and controls as plain state, nothing is drawn.
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -36,10 +35,7 @@ namespace UnityEngine.UI
         public Texture texture { get; set; }
     }
 
-    public class Button : Behaviour
-    {
-        public UnityEvent onClick { get; } = new UnityEvent();
-    }
+    public class Button : Behaviour { }
 
     public class Toggle : Behaviour
     {
