@@ -84,8 +84,6 @@ namespace UnityEngine
             t = Repeat(t, length * 2f);
             return length - Abs(t - length);
         }
-
-
     }
 
     public static class Random
