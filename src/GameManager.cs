@@ -148,10 +148,8 @@ public class GameManager : MonoBehaviour
 
         if (newGame == false)
         {
-            if (SceneManager.GetActiveScene().buildIndex != 0) //0 Is the start scene index, scene is already loded so just load savegame to do so for first scene
-            {
-                LoadGame();
-            }
+            //In a level the savegame is loaded now; in the start scene (index 0) this reads the scene to load, and SceneLoaded restores the rest there
+            LoadGame();
         }
 
         if (SceneManager.GetActiveScene().buildIndex == 0)//dirty but works, need to go through loading screen
@@ -204,6 +202,7 @@ public class GameManager : MonoBehaviour
 
     private void SceneLoaded(Scene arg0, LoadSceneMode arg1)
     {
+        if (arg0.name == "SceneLoader") return; //the loading screen comes before the saved scene
         LoadGame();
         SceneManager.sceneLoaded -= SceneLoaded;
     }

@@ -91,10 +91,13 @@ public class SaveManager
     }
 
     /// <summary>
-    /// Returns only with hasSave set to true; a missing or unreadable file throws from ReadAllText.
+    /// Sets hasSave to true once the file is read; with no file it returns, leaving hasSave as it is.
+    /// An unreadable file still throws from ReadAllText.
     /// </summary>
     private void TryLoadSaveFile()
     {
+        if (!File.Exists(SavePath)) { return; }
+
         string json = File.ReadAllText(SavePath);
 
         saveData = JsonConvert.DeserializeObject<SaveData>(json);

@@ -176,9 +176,14 @@ public class GameFlowTests : HostTest
     [Fact]
     public void DebugLoadManagerOutsideTheMenuLoadsTheSaveAtAwake()
     {
-        File.WriteAllText(SavePath, "{\"gameManagerState\":{\"state\":2}}");
         SceneManager.AddScene("Menu", null);
         SceneManager.AddScene("Debug", () => Go("GameManager").AddComponent<GameManager>().debugLoad = true);
+        SceneManager.LoadScene("Debug");
+        Assert.False(SaveManager.Instance.HasSaveFile);
+        Assert.Contains("Reboot: 0", Logs);
+
+        GameManager.Instance.Reset();
+        File.WriteAllText(SavePath, "{\"gameManagerState\":{\"state\":2}}");
         SceneManager.LoadScene("Debug");
         Assert.Equal(GameManager.GameState.BackAlleyMessage, GameManager.Instance.CurrentState);
     }
@@ -235,6 +240,7 @@ public class GameFlowTests : HostTest
         rig.position = new Vector3(1, 0, 2);
         rig.rotation = Quaternion.Euler(0, 90, 0);
         Inventory.Instance.PickupItem("Coin");
+        Inventory.Instance.PickupItem("Tissue");
         SaveManager.Instance.SaveGame();
 
         JObject json = JObject.Parse(File.ReadAllText(SavePath));
@@ -242,7 +248,7 @@ public class GameFlowTests : HostTest
         Assert.Equal(1, (int)json["gameManagerState"]["scene"]);
         Assert.False((bool)json["gameManagerState"]["foundRing"]);
         Assert.Equal(2f, (float)json["playerControllerState"]["position"]["z"], 3);
-        Assert.Equal("Coin", (string)json["inventoryState"]["slots"][0]["itemID"]);
+        Assert.Equal("Tissue", (string)json["inventoryState"]["slots"][1]["itemID"]);
 
         void AssertRestored()
         {
@@ -250,16 +256,23 @@ public class GameFlowTests : HostTest
             Transform player = PlayerController.Instance.transform;
             Assert.True(Vector3.Distance(new Vector3(1, 1.6f, 2), player.position) < 1e-3f);
             Assert.InRange(player.eulerAngles.y, 89.9f, 90.1f);
-            Assert.Equal(new[] { "Coin" }, Inventory.Instance.slots.Where(s => s.containsItem).Select(s => s.itemID));
+            Assert.Equal(new[] { "Coin", "Tissue" }, Inventory.Instance.slots.Where(s => s.containsItem).Select(s => s.itemID));
             Assert.Null(GameObject.Find("Coin"));
-            Assert.NotNull(GameObject.Find("Tissue"));
+            Assert.Null(GameObject.Find("Tissue"));
         }
+        Go("Back").AddComponent<BackButton>().BackToMenu();
+        GameManager.Instance.StartGame(false);
+        Assert.Equal("SceneLoader", Active);
+        RunUntil(() => Active == "TreppenhausScene");
+        Engine.Frame();
+        AssertRestored();
+
         Relaunch();
         Assert.Equal(GameManager.GameState.PlayAnonTrailer, GameManager.Instance.CurrentState);
         SaveManager.Instance.LoadGame();
         AssertRestored();
-        Inventory.Instance.PickupItem("Tissue");
-        Assert.True(Inventory.Instance.HasItem("Tissue"));
+        Inventory.Instance.PickupItem("Box");
+        Assert.True(Inventory.Instance.HasItem("Box"));
         Assert.DoesNotContain("Not enough Inventory Slots!", Logs);
 
         string text = File.ReadAllText(SavePath);
