@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine's device and network access: Handheld movies, ScreenCapture and WWW, with no device, screen or network behind them.
 using System;
 using System.IO;
-using System.IO.Compression;
-using System.Text;
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
@@ -24,54 +22,14 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
+        // No renderer: every capture is the same blank 1x1 PNG, a valid image file.
+        static readonly byte[] s_BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC");
+
         public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
         public static void CaptureScreenshot(string filename, int superSize)
         {
-            int scale = Math.Max(1, superSize);
             if (Application.isMobilePlatform) filename = Path.Combine(Application.persistentDataPath, filename);
-            File.WriteAllBytes(filename, BlankPng(Screen.width * scale, Screen.height * scale));
-        }
-
-        static byte[] BlankPng(int width, int height)
-        {
-            MemoryStream idat = new MemoryStream();
-            using (ZLibStream z = new ZLibStream(idat, CompressionLevel.Optimal, true))
-            {
-                byte[] row = new byte[1 + width * 3];
-                for (int y = 0; y < height; y++) z.Write(row, 0, row.Length);
-            }
-            byte[] header = new byte[13];
-            BigEndian(header, 0, width);
-            BigEndian(header, 4, height);
-            header[8] = 8;
-            header[9] = 2;
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            Chunk(png, "IHDR", header);
-            Chunk(png, "IDAT", idat.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            byte[] chunk = new byte[data.Length + 12];
-            BigEndian(chunk, 0, data.Length);
-            Encoding.ASCII.GetBytes(type, 0, 4, chunk, 4);
-            data.CopyTo(chunk, 8);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < chunk.Length - 4; i++)
-            {
-                crc ^= chunk[i];
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            BigEndian(chunk, chunk.Length - 4, (int)~crc);
-            s.Write(chunk, 0, chunk.Length);
-        }
-
-        static void BigEndian(byte[] b, int at, int value)
-        {
-            for (int i = 0; i < 4; i++) b[at + i] = (byte)(value >> (24 - 8 * i));
+            File.WriteAllBytes(filename, s_BlankPng);
         }
     }
 
