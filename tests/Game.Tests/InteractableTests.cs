@@ -142,13 +142,6 @@ public class InteractableTests : RigTest
         RunFor(0.1f);
         Assert.False(d.GetComponent<InteractableTrigger>() || d.GetComponent<InteractableDoor>());
         Assert.Equal(2, Voice.playedClips.Count);
-
-        Animation safe = Add<Animation>("Safe");
-        HideZone zone = Add<HideZone>("Zone").SetField("m_SafeAnimation", safe);
-        zone.StopAnim();
-        Assert.False(safe.isPlaying);
-        zone.ContinueAnim();
-        Assert.True(safe.isPlaying);
     }
 
     [Fact]

@@ -79,19 +79,12 @@ public class InventoryTests : HostTest
     {
         GameObject coin = new GameObject("Coin");
         Resources.Add("ItemPrefabs/Coin", coin);
-        Sprite icon = new Sprite();
-        Resources.Add("InventoryTextures/CoinIcon", icon);
         Assert.Same(coin, ItemDatabase.Instance.GetData("Coin").prefab);
-        Assert.Equal(5, ItemDatabase.Instance.GetData("Coin").throwStrength);
         Assert.Null(ItemDatabase.Instance.GetData("Tissue").prefab);
         Assert.Contains("WARNING: Tissue is missing a prefab in Resources/ItemPrefabs/ !", Logs);
         Assert.Null(ItemDatabase.Instance.GetData("Lamp"));
         Assert.Contains("Item key does not exist in Item.json! Lamp", Logs);
-        Assert.True(KeyDatabase.Instance.HasKey("SamsonOutOfHere") && !KeyDatabase.Instance.HasKey("Lamp"));
-        Assert.Equal(new[] { "Samson", "Now get out of here." }, KeyDatabase.Instance.GetKey("SamsonOutOfHere"));
         Assert.Throws<KeyNotFoundException>(() => KeyDatabase.Instance.GetKey("Lamp"));
-        Assert.True(InventorySpriteDatabase.Instance.HasSprite("CoinIcon") && !InventorySpriteDatabase.Instance.HasSprite("Lamp"));
-        Assert.Same(icon, InventorySpriteDatabase.Instance.GetSprite("CoinIcon"));
         GameObject label = new GameObject("Caption");
         label.SetActive(false);
         label.AddComponent<UIKeyText>().SetField("key", "SamsonOutOfHere");

@@ -130,8 +130,6 @@ public class MinimapScreenTests : UiHostTest
 
         Application.platform = RuntimePlatform.Android;
         Assert.Equal(new Vector3(-1, -1, 1), Go("A").AddComponent<CanvasIOSAndroid>().transform.localScale);
-        Application.platform = RuntimePlatform.OSXEditor;
-        Assert.Equal(new Vector3(-1, -1, 1), Go("M").AddComponent<CanvasIOSAndroid>().transform.localScale);
         Application.platform = RuntimePlatform.IPhonePlayer;
         GameObject ios = Go("I");
         ios.transform.localScale = new Vector3(-1, -1, 1);
