@@ -237,10 +237,12 @@ public class AudioVideoTests : HostTest
     [Fact]
     public void PlayVideoPlaysAtStartWhenAskedAndTheTeaserOnlyInAndroidBuilds()
     {
-        Go("Teaser").AddComponent<StartTeaser>();
         Comp<PlayVideo>(Go("Quiet"), "m_VideoName", "Other.mp4");
         Frames(1);
         Assert.Null(Handheld.lastMovie);
+        Go("Teaser").AddComponent<StartTeaser>();
+        Frames(1);
+        Assert.Equal("Anon_Teaser.mp4", Handheld.lastMovie);
         Comp<PlayVideo>(Go("Video"), "m_VideoName", "Intro.mp4", "m_PlayOnStart", true);
         Frames(1);
         Assert.Equal("Intro.mp4", Handheld.lastMovie);
