@@ -31,10 +31,5 @@ public class TimelineController : MonoBehaviour
 		this.playableDirector.Pause();
 	}
 
-	private void Update()
-	{
-		this.Stop();
-	}
-
 	public PlayableDirector playableDirector;
 }

@@ -257,15 +257,15 @@ public class AudioVideoTests : HostTest
         var tc = Go("Timeline").AddComponent<TimelineController>();
         tc.playableDirector = d;
         Frames(1);
-        Assert.Equal((PlayState.Paused, 0.01), (d.state, System.Math.Round(d.time, 6)));
+        Assert.Equal((PlayState.Paused, 0.0), (d.state, d.time));
         tc.Toggle();
-        Assert.True(d.state == PlayState.Paused && d.time > 0.0);
-        d.time = 0.0;
+        Frames(10);
+        Assert.Equal((PlayState.Playing, 0.2), (d.state, System.Math.Round(d.time, 4)));
         tc.Toggle();
-        Assert.Equal(PlayState.Playing, d.state);
-        tc.Stop();
+        Frames(10);
         Assert.Equal((PlayState.Paused, 0.01), (d.state, System.Math.Round(d.time, 6)));
         tc.Play();
-        Assert.Equal(PlayState.Playing, d.state);
+        Frames(10);
+        Assert.Equal((PlayState.Playing, 0.21), (d.state, System.Math.Round(d.time, 4)));
     }
 }
