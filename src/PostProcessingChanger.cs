@@ -14,6 +14,7 @@ public class PostProcessingChanger : MonoBehaviour
 
     void Start()
     {
+        m_InitialVignette = m_CurrentVignette = m_PostProcessing.vignette.settings.intensity;
         HideZoneExited();
     }
 

@@ -127,6 +127,7 @@ public class GuardTests : HostTest
         PostProcessingProfile profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
         PostProcessingChanger changer = Go("PostProcessing").AddComponent<PostProcessingChanger>();
         changer.SetField("m_PostProcessing", profile);
+        profile.vignette.settings = new VignetteModel.Settings { intensity = 0.3f };
         GameObject zone = Go("HideZone");
         zone.tag = "HideZone";
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
@@ -137,13 +138,14 @@ public class GuardTests : HostTest
         GuardCharacter guard = Guard(1.1f, Vector3.zero);
         Frames(1);
         Is(Level.Cautious, guard);
+        Assert.Equal(0.3f, profile.vignette.settings.intensity);
         player.SendMessage("OnTriggerEnter", trigger);
         Assert.True(player.m_Hidden);
         Assert.False(arrow.isPlaying);
         RunFor(1f);
-        Assert.Equal(0.5f, profile.vignette.settings.intensity, 1);
+        Assert.Equal(0.65f, profile.vignette.settings.intensity, 2);
         RunFor(6.1f);
-        Assert.Equal(0.7f, profile.vignette.settings.intensity, 1);
+        Assert.Equal(0.8f, profile.vignette.settings.intensity, 1);
         Is(Level.Calm, guard);
         player.transform.position = new Vector3(0, 0, -3);
         RunFor(1.5f);
@@ -152,7 +154,8 @@ public class GuardTests : HostTest
         Assert.True(arrow.isPlaying);
         Frames(1);
         Is(Level.Cautious, guard);
-        Assert.True(profile.vignette.settings.intensity < 0.7f);
+        RunFor(1.5f);
+        Assert.Equal(0.3f, profile.vignette.settings.intensity);
     }
 
     [Fact]
