@@ -88,10 +88,11 @@ public class GunBoxController : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling this mid-sequence does not stop ShowAllCo or ShowFingerPrintCo.
+    /// Stops a running ShowAllCo or ShowFingerPrintCo and hides the panel.
     /// </summary>
     public void HideGunBox()
     {
+        StopAllCoroutines();
         m_titelRoot.SetActive(false);
         m_mainBox.Reset();
         m_DNA.Reset();

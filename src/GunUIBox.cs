@@ -18,6 +18,7 @@ public class GunUIBox : MonoBehaviour
 
     public void Reset()
     {
+        StopAllCoroutines();
         m_image.fillAmount = 0;
     }
 

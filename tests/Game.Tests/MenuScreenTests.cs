@@ -183,6 +183,14 @@ public class MenuScreenTests : HostTest
         box.HideGunBox();
         Assert.All(fill.Values, i => Assert.Equal(0f, i.fillAmount));
         Assert.False(title.activeSelf || balken.activeSelf || scanner.activeSelf || finger.activeSelf);
+        box.ShowGunBox();
+        RunFor(1.2f);
+        box.ShowFingerPrint();
+        RunFor(0.1f);
+        box.HideGunBox();
+        RunFor(2f);
+        Assert.All(fill.Values, i => Assert.Equal(0f, i.fillAmount));
+        Assert.False(title.activeSelf || balken.activeSelf || scanner.activeSelf || finger.activeSelf);
     }
 
     [Fact]
