@@ -43,7 +43,7 @@ public class UIEffectsManager : MonoBehaviour
 			yield return new WaitForSecondsRealtime(interval / 2f);
 			g.gameObject.SetActive(true);
 			yield return new WaitForSecondsRealtime(interval / 2f);
-			f += Time.unscaledDeltaTime;
+			f += interval;
 		}
 		yield break;
 	}

@@ -115,10 +115,10 @@ public class MenuScreenTests : HostTest
         Frames(20);
         Assert.False(error.activeSelf);
 
-        effects.Flash(picture.AddComponent<RectTransform>(), 0.2f, 0.04f);
-        Assert.False(picture.activeSelf);
-        RunFor(0.5f);
-        Assert.True(picture.activeSelf);
+        effects.Flash(picture.AddComponent<RectTransform>(), 0.2f, 1f);
+        states.Clear();
+        for (int i = 0; i < 75; i++) { states.Add(picture.activeSelf); Engine.Frame(); }
+        Assert.Equal(44, states.FindLastIndex(s => !s));
     }
 
     [Fact]
