@@ -51,7 +51,7 @@ public class TextUI : MonoBehaviour {
 
     void Awake()
     {
-        // Instance is set before the object hides itself, and NextString turns it back on.
+        // Instance is set before the object hides itself, and NextString or UpdateSubtitle turns it back on.
         Instance = this;
         gameObject.SetActive(false);
         lastTextTime = float.MaxValue;
@@ -78,6 +78,7 @@ public class TextUI : MonoBehaviour {
     public void UpdateSubtitle(string subtitle)
     {
         if(subtitleText != null){
+            Activate();
             subtitleText.text = subtitle;
         }
     }

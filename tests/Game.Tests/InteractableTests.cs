@@ -217,10 +217,11 @@ public class InteractableTests : RigTest
         panel.HidePanel();
         Assert.Single(close.playedClips);
         RunFor(0.2f);
-        Assert.True(CodePanel.activeSelf);
+        Assert.True(CodePanel.activeSelf && Subtitle.text != "");
         RunFor(0.1f);
         Assert.False(CodePanel.activeSelf || Tut.codePanelOpen);
         RunFor(3f);
+        Assert.Equal("", Subtitle.text);
         keypad.Activate();
         Assert.Single(Voice.playedClips);
     }
