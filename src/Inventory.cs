@@ -38,6 +38,12 @@ public class Inventory : MonoBehaviour
 
 	private void Start()
 	{
+		InteractableItem.OnGlobalStopInteract += new Action<string>(this.CheckCanOpenInventory);
+	}
+
+	private void OnDestroy()
+	{
+		InteractableItem.OnGlobalStopInteract -= new Action<string>(this.CheckCanOpenInventory);
 	}
 
 	private void InitInventory()
