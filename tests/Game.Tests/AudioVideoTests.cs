@@ -234,10 +234,12 @@ public class AudioVideoTests : HostTest
     [Fact]
     public void PlayVideoPlaysAtStartWhenAskedAndTheTeaserOnlyInAndroidBuilds()
     {
-        Go("Teaser").AddComponent<StartTeaser>();
         Comp<PlayVideo>(Go("Quiet"), "m_VideoName", "Other.mp4");
         Frames(1);
         Assert.Null(Handheld.lastMovie);
+        Go("Teaser").AddComponent<StartTeaser>();
+        Frames(1);
+        Assert.Equal("Anon_Teaser.mp4", Handheld.lastMovie);
         Comp<PlayVideo>(Go("Video"), "m_VideoName", "Intro.mp4", "m_PlayOnStart", true);
         Frames(1);
         Assert.Equal("Intro.mp4", Handheld.lastMovie);
@@ -252,15 +254,15 @@ public class AudioVideoTests : HostTest
         var tc = Go("Timeline").AddComponent<TimelineController>();
         tc.playableDirector = d;
         Frames(1);
-        Assert.Equal((PlayState.Paused, 0.01), (d.state, System.Math.Round(d.time, 6)));
+        Assert.Equal((PlayState.Paused, 0.0), (d.state, d.time));
         tc.Toggle();
-        Assert.True(d.state == PlayState.Paused && d.time > 0.0);
-        d.time = 0.0;
+        Frames(10);
+        Assert.Equal((PlayState.Playing, 0.2), (d.state, System.Math.Round(d.time, 4)));
         tc.Toggle();
-        Assert.Equal(PlayState.Playing, d.state);
-        tc.Stop();
+        Frames(10);
         Assert.Equal((PlayState.Paused, 0.01), (d.state, System.Math.Round(d.time, 6)));
         tc.Play();
-        Assert.Equal(PlayState.Playing, d.state);
+        Frames(10);
+        Assert.Equal((PlayState.Playing, 0.21), (d.state, System.Math.Round(d.time, 4)));
     }
 }

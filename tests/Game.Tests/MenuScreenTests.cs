@@ -115,10 +115,10 @@ public class MenuScreenTests : HostTest
         Frames(20);
         Assert.False(error.activeSelf);
 
-        effects.Flash(picture.AddComponent<RectTransform>(), 0.2f, 0.04f);
-        Assert.False(picture.activeSelf);
-        RunFor(0.5f);
-        Assert.True(picture.activeSelf);
+        effects.Flash(picture.AddComponent<RectTransform>(), 0.2f, 1f);
+        states.Clear();
+        for (int i = 0; i < 75; i++) { states.Add(picture.activeSelf); Engine.Frame(); }
+        Assert.Equal(44, states.FindLastIndex(s => !s));
     }
 
     [Fact]
@@ -181,6 +181,14 @@ public class MenuScreenTests : HostTest
         Assert.Equal(1f, fill["m_fingerPrintData"].fillAmount);
 
         box.HideGunBox();
+        Assert.All(fill.Values, i => Assert.Equal(0f, i.fillAmount));
+        Assert.False(title.activeSelf || balken.activeSelf || scanner.activeSelf || finger.activeSelf);
+        box.ShowGunBox();
+        RunFor(1.2f);
+        box.ShowFingerPrint();
+        RunFor(0.1f);
+        box.HideGunBox();
+        RunFor(2f);
         Assert.All(fill.Values, i => Assert.Equal(0f, i.fillAmount));
         Assert.False(title.activeSelf || balken.activeSelf || scanner.activeSelf || finger.activeSelf);
     }
