@@ -209,6 +209,7 @@ public class GuardCharacter : MonoBehaviour
     {
         m_ActiveAwarenessLevel = AwarenessLevel.Calm;
         m_ThisKnockOutCooldown = m_KnockOutCoolDownTime;
+        m_GuardNavigation.MoveNPC();
     }
     // Update is called once per frame
     void Update()
@@ -218,9 +219,9 @@ public class GuardCharacter : MonoBehaviour
             switch (m_ActiveAwarenessLevel)
             {
                 case AwarenessLevel.KnockedOut:
+                    m_GuardNavigation.StopNPC();
                     KnockOutCooldown();
 
-                    m_GuardNavigation.StopNPC();
                     m_LineOfSight.SetActive(false);
                     break;
 

@@ -164,7 +164,7 @@ public class GuardTests : HostTest
         grunt.clip = Clip("grunt");
         player.SetField("m_PunchAudio", punch).SetField("m_MaxPunchAngle", 60).SetField("m_PunchCooldown", 30f);
         player.SetField("m_gruntAudios", new List<AudioSource> { grunt });
-        GuardCharacter guard = Guard(1f, new Vector3(0, 0, 2));
+        GuardCharacter guard = Guard(1f, new Vector3(0, 0, 2), new Vector3(0, 0, 20));
         Frames(1);
         Assert.True(prompt.activeSelf);
         Input.SetKey(KeyCode.E, true);
@@ -183,6 +183,9 @@ public class GuardTests : HostTest
         Is(Level.Calm, guard);
         Assert.False(prompt.activeSelf);
         RunFor(8f);
+        Assert.True(guard.transform.position.z > 9f);
+        player.transform.position = guard.transform.position - Vector3.forward;
+        Frames(1);
         Assert.True(prompt.activeSelf);
     }
 
