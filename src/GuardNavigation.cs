@@ -164,11 +164,8 @@ public class GuardNavigation : MonoBehaviour {
     public void CatchCharacter(Vector3 pos)
     {
         Debug.Log("Should catch character");
-        if (m_Agent.remainingDistance > m_Agent.stoppingDistance)
-        {
-            m_Agent.destination = pos;
-            m_Agent.speed = 5;
-        }
+        m_Agent.destination = pos;
+        m_Agent.speed = 5;
 
         //when destination close enough rest
         if (m_Agent.remainingDistance < m_Agent.stoppingDistance)

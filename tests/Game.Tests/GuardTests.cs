@@ -87,9 +87,10 @@ public class GuardTests : HostTest
         Is(Level.Calm, guard);
         Assert.Equal(Vector3.zero, Agent(guard).destination);
         RunFor(3f);
-        player.transform.position = new Vector3(0, 0, -8.3f);
+        player.transform.position = new Vector3(0, 0, -6);
         RunFor(3f);
         Is(Level.Cautious, guard);
+        Near(guard.transform.position, new Vector3(0, 0, -2.27f), 0.02f);
         RunFor(0.2f);
         Is(Level.Alarmed, guard);
         Assert.Equal(5f, Agent(guard).speed);
