@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Animator (parameters and current state only: no state machine, never in a transition), its state infos and StateMachineBehaviour.
+// Stand-in for the Unity engine's Animator (parameters, and the current state and transition the host reports: no state machine), its state infos and StateMachineBehaviour.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +11,8 @@ namespace UnityEngine
 
     public struct AnimatorTransitionInfo
     {
-        public bool IsName(string name) { return false; }
+        internal string m_Name;
+        public bool IsName(string name) { return m_Name != null && name == m_Name; }
     }
 
     public class Animator : Behaviour
@@ -19,7 +20,7 @@ namespace UnityEngine
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly HashSet<string> m_Triggers = new HashSet<string>();
-        readonly Dictionary<int, string> m_States = new Dictionary<int, string>();
+        readonly Dictionary<int, string> m_States = new Dictionary<int, string>(), m_Transitions = new Dictionary<int, string>();
 
         public Vector3 deltaPosition { get { return Vector3.zero; } }
         public Quaternion rootRotation { get { return transform.rotation; } }
@@ -42,7 +43,11 @@ namespace UnityEngine
         {
             return new AnimatorStateInfo { m_Name = m_States.TryGetValue(layerIndex, out string s) ? s : null };
         }
-        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
+        public void SetTransition(string name, int layer = 0) { m_Transitions[layer] = name; }
+        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex)
+        {
+            return new AnimatorTransitionInfo { m_Name = m_Transitions.TryGetValue(layerIndex, out string s) ? s : null };
+        }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
