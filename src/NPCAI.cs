@@ -104,7 +104,6 @@ public class NPCAI : MonoBehaviour, IAI
         OnHit();
 
         animator.SetBool("knockedOut", true);
-        animator.enabled = false;
 
         GetComponent<NavMeshAgent>().speed = 0;
         puppetMaster.pinWeight = 0f;

@@ -6,7 +6,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// The animator's part: enters, updates and exits the NPC's state behaviours as its parameters call for.
+// The animator's part: enters, updates and exits the NPC's state behaviours as its parameters call for, while it is enabled.
 class NpcStateMachine : MonoBehaviour
 {
     static readonly string[] Rules = ("*,knockedOut,KnockedOut KnockedOut,!knockedOut,WakingUp WakingUp,wakingUp,Patrol *,alarmed,Alarmed "
@@ -33,6 +33,7 @@ class NpcStateMachine : MonoBehaviour
     void LateUpdate()
     {
         Animator a = GetComponent<Animator>();
+        if (!a.enabled) return;
         foreach (string[] r in Rules.Select(rule => rule.Split(',')))
         {
             string param = r[1].TrimStart('!');
@@ -256,7 +257,7 @@ public class NpcTests : HostTest
     public void TapOnTheBackKnocksTheNpcOutForTwentySecondsThenItWakesUp()
     {
         MakePlayer(new Vector3(0, 0, 0.5f));
-        NPCAI npc = Npc(new Vector3(0, 0, 2));
+        NPCAI npc = Npc(new Vector3(0, 0, 2), "Patrol", new Vector3(0, 0, 2), new Vector3(0, 0, 6));
         PuppetMaster puppet = npc.GetComponent<PuppetMaster>();
         Frames(1);
         Assert.True(prompt.activeSelf);
@@ -265,7 +266,6 @@ public class NpcTests : HostTest
         Input.SetTouches();
         Assert.False(prompt.activeSelf);
         Assert.True(Model(npc).IsTriggerSet("Nockout"));
-        Assert.False(npc.GetComponent<Animator>().enabled);
         Assert.Equal(0f, Agent(npc).speed);
         Assert.True(puppet.pinWeight == 0f && puppet.state == PuppetMaster.State.Dead);
         Frames(1);
@@ -279,6 +279,12 @@ public class NpcTests : HostTest
         Assert.Empty(manager.m_KnockedOutNPCs);
         Assert.True(Model(npc).IsTriggerSet("WakeUp"));
         Assert.Equal(0f, Agent(npc).speed);
+        Model(npc).SetTransition("Reviving -> Idle");
+        Frames(1);
+        Model(npc).SetTransition(null);
+        Assert.Equal("Patrol", State(npc));
+        RunFor(10f);
+        Assert.True(npc.transform.position.z > 3.5f);
     }
 
     [Fact]
