@@ -237,7 +237,7 @@ public class NpcTests : HostTest
         Input.SetKey(KeyCode.T, false);
         Assert.False(body.isKinematic);
         Assert.True(body.velocity.magnitude > 0f);
-        Collision hit = new Collision(Go("Floor").AddComponent<BoxCollider>(), new ContactPoint(new Vector3(0, 0, 2), Vector3.up));
+        Collision hit = new Collision(new ContactPoint(new Vector3(0, 0, 2)));
         go.SendMessage("OnCollisionEnter", hit);
         Frames(2);
         Assert.Equal("Distracted", State(near));

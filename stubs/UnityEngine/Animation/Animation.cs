@@ -26,12 +26,9 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
         public float time { get; set; }
         public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
     }
 
     public class AnimationCurve
@@ -42,20 +39,6 @@ namespace UnityEngine
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public float Evaluate(float time)
-        {
-            Keyframe[] k = keys;
-            if (k.Length == 0) return 0f;
-            if (time <= k[0].time) return k[0].value;
-            int i = 1;
-            while (i < k.Length - 1 && time > k[i].time) i++;
-            if (time >= k[i].time) return k[i].value;
-            Keyframe a = k[i - 1], b = k[i];
-            float dt = b.time - a.time, s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
-            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
-            return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
         }
     }
 }

@@ -1,19 +1,15 @@
 // Stand-in for the Unity engine's audio: AudioSource, AudioClip and the AudioMixer snapshots (no sound is made).
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -14,7 +13,6 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroy, m_Prefab;
-        internal Scene m_Scene;
 
         public string tag = "Untagged";
         public int layer;
@@ -24,7 +22,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            m_Scene = SceneManager.GetActiveScene();
             Engine.Register(this);
             m_Transform = (Transform)Engine.CreateComponent(this, typeof(Transform));
             foreach (Type t in components) AddComponent(t);
@@ -52,8 +49,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.ActivationChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type componentType)
         {
@@ -65,7 +60,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_Components.OfType<T>().FirstOrDefault(c => (c as Object)); }
         public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
         public T[] GetComponents<T>() { return m_Components.OfType<T>().Where(c => (c as Object)).ToArray(); }
-        public Component[] GetComponents(Type type) { return m_Components.Where(c => type.IsInstanceOfType(c) && c).ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -92,9 +86,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

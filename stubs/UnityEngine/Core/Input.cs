@@ -17,8 +17,6 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -31,7 +29,6 @@ namespace UnityEngine
 
     public class Compass
     {
-        public bool enabled { get; set; }
         public float trueHeading { get; set; }
     }
 
@@ -74,7 +71,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
         static KeyCode KeyOf(string name) { return name == "space" ? KeyCode.Space : name == "escape" ? KeyCode.Escape : (KeyCode)System.Enum.Parse(typeof(KeyCode), name, true); }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }

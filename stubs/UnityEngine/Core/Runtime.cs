@@ -116,9 +116,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static Dictionary<int, string> s_Names;
-        int m_Mask;
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
         static Dictionary<int, string> Names
         {

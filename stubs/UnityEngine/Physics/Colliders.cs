@@ -8,7 +8,7 @@ namespace UnityEngine
         public Bounds bounds { get { return WorldBounds(); } }
 
         internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
-        internal virtual bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
+        internal virtual bool Raycast(Vector3 origin, Vector3 dir, out float distance) { distance = 0f; return false; }
         internal virtual bool Overlaps(Vector3 point, float radius) { return false; }
     }
 
@@ -33,14 +33,13 @@ namespace UnityEngine
             return b;
         }
 
-        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance)
         {
-            Quaternion q = transform.rotation, inv = Quaternion.Inverse(q);
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 lo = inv * (origin - transform.TransformPoint(center)), ld = inv * dir, he = HalfExtents();
-            float[] o = { lo.x, lo.y, lo.z }, d = { ld.x, ld.y, ld.z }, h = { he.x, he.y, he.z }, n = new float[3];
+            float[] o = { lo.x, lo.y, lo.z }, d = { ld.x, ld.y, ld.z }, h = { he.x, he.y, he.z };
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             distance = 0f;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1e-8f)
@@ -49,11 +48,10 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (-h[i] - o[i]) / d[i], t2 = (h[i] - o[i]) / d[i];
-                if (Mathf.Min(t1, t2) > tMin) { tMin = Mathf.Min(t1, t2); n = new float[3]; n[i] = -Mathf.Sign(d[i]); }
+                tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
                 tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
             }
             distance = tMin;
-            normal = q * new Vector3(n[0], n[1], n[2]);
             return tMin >= 0f && tMin <= tMax;
         }
 
@@ -79,12 +77,11 @@ namespace UnityEngine
 
         internal override Bounds WorldBounds() { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius())); }
 
-        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance)
         {
-            Vector3 c = transform.TransformPoint(center), oc = origin - c;
+            Vector3 oc = origin - transform.TransformPoint(center);
             float r = WorldRadius(), b = Vector3.Dot(oc, dir), disc = b * b - (oc.sqrMagnitude - r * r);
             distance = -b - Mathf.Sqrt(Mathf.Max(disc, 0f));
-            normal = (origin + dir * distance - c).normalized;
             return oc.sqrMagnitude >= r * r && disc >= 0f && distance >= 0f;
         }
 
@@ -104,7 +101,6 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public Vector3 velocity { get; set; }
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic || !gameObject.activeInHierarchy) return;

@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -16,18 +15,14 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
+        public ContactPoint(Vector3 point) { this.point = point; }
         public Vector3 point { get; }
-        public Vector3 normal { get; }
     }
 
     public class Collision
     {
-        public Collision(Collider collider, params ContactPoint[] contacts) { this.collider = collider; this.contacts = contacts; }
-        public Collider collider { get; }
+        public Collision(params ContactPoint[] contacts) { this.contacts = contacts; }
         public ContactPoint[] contacts { get; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -56,8 +51,8 @@ namespace UnityEngine
             List<RaycastHit> hits = new List<RaycastHit>();
             if (dir == Vector3.zero) return hits.ToArray();
             foreach (Collider c in Colliders(layerMask))
-                if (c.Raycast(origin, dir, out float d, out Vector3 n) && d <= maxDistance)
-                    hits.Add(new RaycastHit { point = origin + dir * d, normal = n, distance = d, collider = c });
+                if (c.Raycast(origin, dir, out float d) && d <= maxDistance)
+                    hits.Add(new RaycastHit { point = origin + dir * d, distance = d, collider = c });
             return hits.OrderBy(h => h.distance).ToArray();
         }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's rendering objects: renderers, materials, meshes, textures, lights and light probes (nothing is drawn).
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine.Rendering;
 
@@ -71,10 +70,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
-        public int positionCount { get { return m_Positions.Length; } set { System.Array.Resize(ref m_Positions, value); } }
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+        // No renderer: the line is not drawn, so its points are not kept.
+        public void SetVertexCount(int count) { }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class MeshFilter : Component
@@ -138,7 +136,6 @@ namespace UnityEngine
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); RecalculateBounds(); } }
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
@@ -149,17 +146,8 @@ namespace UnityEngine
             bounds = b;
         }
 
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[m_Vertices.Length];
-            for (int t = 0; t + 2 < m_Triangles.Length; t += 3)
-            {
-                int a = m_Triangles[t], b = m_Triangles[t + 1], c = m_Triangles[t + 2];
-                Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]).normalized;
-                n[a] += face; n[b] += face; n[c] += face;
-            }
-            normals = n.Select(v => v.normalized).ToArray();
-        }
+        // No renderer: normals are only for lighting, so none are kept.
+        public void RecalculateNormals() { }
     }
 
     public class Texture : Object
@@ -178,15 +166,13 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; }
-        public int depth { get; set; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
 
     public class Light : Behaviour
@@ -198,7 +184,6 @@ namespace UnityEngine
     {
         public Vector3[] positions { get; set; } = new Vector3[0];
         public SphericalHarmonicsL2[] bakedProbes { get; set; } = new SphericalHarmonicsL2[0];
-        public int count { get { return positions.Length; } }
     }
 
     public static class LightmapSettings

@@ -43,8 +43,5 @@ namespace UnityEngine.PostProcessing
         public ColorGradingModel colorGrading = new ColorGradingModel();
     }
 
-    public class PostProcessingBehaviour : MonoBehaviour
-    {
-        public PostProcessingProfile profile;
-    }
+    public class PostProcessingBehaviour : MonoBehaviour { }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.Playables
 
         public void Play() { state = PlayState.Playing; }
         public void Pause() { state = PlayState.Paused; }
-        public void Stop() { state = PlayState.Paused; time = 0.0; }
 
         internal override void EngineTick() { if (state == PlayState.Playing) time += Time.deltaTime; }
     }

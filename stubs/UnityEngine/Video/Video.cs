@@ -14,21 +14,18 @@ namespace UnityEngine.Video
         public VideoClip clip { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isLooping { get; set; }
-        public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
         public double time { get; set; }
         public event EventHandler loopPointReached;
 
-        public void Prepare() { isPrepared = clip != null; }
+        public void Prepare() { }
         public void Play()
         {
             if (clip == null) return;
-            isPrepared = true;
             if (time >= clip.length) time = 0.0;
             isPlaying = true;
         }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; isPrepared = false; time = 0.0; }
+        public void Stop() { isPlaying = false; time = 0.0; }
 
         void OnDisable() { Stop(); m_AutoStarted = false; }
 
