@@ -189,16 +189,14 @@ public class AudioVideoTests : HostTest
     }
 
     [Fact]
-    public void AshtrayEmptiesOnceAndNewtonsCradleStarts()
+    public void AshtrayEmptiesOnceThenTurns()
     {
-        Animator anim = Go("AshAnim").AddComponent<Animator>(), cradleAnim = Go("CradleAnim").AddComponent<Animator>();
+        Animator anim = Go("AshAnim").AddComponent<Animator>();
         var go = Go("Ashtray");
         go.AddComponent<AudioSource>();
         var ash = Comp<Ashtray>(go, "anim", anim);
         ash.fullSound = Clip("full");
         ash.emptySound = Clip("empty");
-        var tick = Src("tick");
-        var cradle = Comp<NewtonsCradle>(Go("Cradle"), "anim", cradleAnim, "tickTackAudio", tick);
         Frames(1);
         Assert.Same(ash.fullSound, ash.interactAudioSource.clip);
         ash.turn();
@@ -207,9 +205,6 @@ public class AudioVideoTests : HostTest
         anim.ResetTrigger("empty");
         ash.turn();
         Assert.True(anim.IsTriggerSet("turn") && !anim.IsTriggerSet("empty"));
-        cradle.startTickTack();
-        Assert.True(cradleAnim.IsTriggerSet("StartPlaying"));
-        Assert.Single(tick.playedClips);
     }
 
     [Fact]

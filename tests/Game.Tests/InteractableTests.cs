@@ -295,10 +295,16 @@ public class InteractableTests : RigTest
         prints[0].Clear();
         Assert.Contains("Tissue missing", Logs);
         Assert.Empty(wipe.playedClips);
+        void TapCenter()
+        {
+            Input.SetTouches(new Touch { position = new Vector2(Screen.width, Screen.height) / 2f, phase = TouchPhase.Ended });
+            Frames(1);
+            Input.SetTouches();
+        }
+        TapCenter();
+        Assert.False(Tut.GunCleaned);
         Inventory.Instance.PickupItem("Tissue");
-        Input.SetTouches(new Touch { position = new Vector2(Screen.width, Screen.height) / 2f, phase = TouchPhase.Ended });
-        Frames(1);
-        Input.SetTouches();
+        TapCenter();
         Assert.True(Tut.GunCleaned && wipe.playedClips.Count > 0);
         Assert.All(prints, p => Assert.Equal(0f, p.GetComponent<Image>().color.a));
         RunFor(0.9f);

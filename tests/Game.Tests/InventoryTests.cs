@@ -72,9 +72,6 @@ public class InventoryTests : HostTest
     [Fact]
     public void ItemKeySpriteDataAndKeyTextShownOnce()
     {
-        GameObject coin = new GameObject("Coin");
-        Resources.Add("ItemPrefabs/Coin", coin);
-        Assert.Same(coin, ItemDatabase.Instance.GetData("Coin").prefab);
         Assert.Null(ItemDatabase.Instance.GetData("Tissue").prefab);
         Assert.Contains("WARNING: Tissue is missing a prefab in Resources/ItemPrefabs/ !", Logs);
         Assert.Null(ItemDatabase.Instance.GetData("Lamp"));

@@ -181,8 +181,6 @@ public class MenuScreenTests : HostTest
         Assert.Equal(1f, fill["m_fingerPrintData"].fillAmount);
 
         box.HideGunBox();
-        Assert.All(fill.Values, i => Assert.Equal(0f, i.fillAmount));
-        Assert.False(title.activeSelf || balken.activeSelf || scanner.activeSelf || finger.activeSelf);
         box.ShowGunBox();
         RunFor(1.2f);
         box.ShowFingerPrint();

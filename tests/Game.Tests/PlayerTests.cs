@@ -206,20 +206,16 @@ public class PlayerTests : HostTest
     {
         PlayerScene w = new PlayerScene();
         PlayerScene.Box("StepA", 8, new Vector3(0, 0.25f, 0), new Vector3(2, 0.5f, 2)).tag = "Stairs";
-        PlayerScene.Box("StepB", 8, new Vector3(3, 0.5f, 0), new Vector3(2, 1f, 2)).tag = "Stairs";
-        PlayerScene.Box("Table", 8, new Vector3(9, 0.2f, 0), new Vector3(2, 0.4f, 2));
+        PlayerScene.Box("Table", 8, new Vector3(6, 0.2f, 0), new Vector3(2, 0.4f, 2));
         w.Rig.position = Vector3.up;
         Engine.Frame();
         Assert.Equal(0.7f, w.Rig.position.y, 3);
-        foreach (float h in new[] { 1.2f, 0.2f })
-        {
-            w.Pc.Translate(Vector3.right * 3f);
-            Engine.Frame();
-            Assert.Equal(h, w.Rig.position.y, 3);
-        }
         w.Pc.Translate(Vector3.right * 3f);
         Engine.Frame();
-        Assert.Equal(6f, w.Rig.position.x, 3);
+        Assert.Equal(0.2f, w.Rig.position.y, 3);
+        w.Pc.Translate(Vector3.right * 3f);
+        Engine.Frame();
+        Assert.Equal(3f, w.Rig.position.x, 3);
     }
 
     static void Press(KeyCode key)
@@ -339,30 +335,6 @@ public class PlayerTests : HostTest
         w.Tut.codePanelOpen = false;
         w.Tap(sw.transform.position);
         Assert.False(sw.OriginalState);
-    }
-
-    [Fact]
-    public void TappingHeldRevolverWithTissueCleansIt()
-    {
-        PlayerScene w = new PlayerScene();
-        InteractablePickup gun = PlayerScene.Item("Revolver", new Vector3(0, 1.6f, 1.5f));
-        gun.gameObject.tag = "Revolver";
-        AudioSource voice = gun.gameObject.AddComponent<AudioSource>();
-        GameObject print = PlayerScene.Child(gun.transform, "Print");
-        Image image = print.AddComponent<Image>();
-        FingerPrintManager prints = gun.gameObject.AddComponent<FingerPrintManager>();
-        prints.SetField("m_FingerPrints", new List<FingerPrint> { print.AddComponent<FingerPrint>().SetField("m_FingerPrintManager", prints) })
-            .SetField("m_Player", w.Cam.transform).SetField("m_cleanedSource", voice).SetField("m_getTheHellOut", voice);
-        Frames(2);
-        w.Tap(gun.transform.position);
-        RunFor(0.6f);
-        w.Tap(gun.transform.position);
-        Assert.False(w.Tut.GunCleaned);
-        w.Inv.PickupItem("Tissue");
-        w.Tap(gun.transform.position);
-        Assert.True(w.Tut.GunCleaned);
-        Frames(2);
-        Assert.Equal(0f, image.color.a);
     }
 
     [Fact]

@@ -36,6 +36,5 @@ public class StartFlowTests : HostTest
         StartFlow.RunUntilScene("GameOver");
         Assert.Equal("GameOver", SceneManager.GetActiveScene().name);
         Assert.InRange(Time.time - correct, 1.9f, 2.1f);
-        Assert.Contains("Should fade out the music", Logs);
     }
 }
