@@ -85,8 +85,6 @@ public class SaveManager
     {
         string json = SavePath;
         // With no file, hasSave stays false and saveData stays null.
-        if (!File.Exists(SavePath)) { return; }
-
         TryLoadSaveFile();
     }
 
