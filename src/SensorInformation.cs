@@ -16,7 +16,9 @@ public sealed class SensorInformation : MonoBehaviour
     {
         get
         {
-            if (sInstance == null)
+            // Made with new, the instance is no engine object and compares equal to null, so it is
+            // tested by reference.
+            if (ReferenceEquals(sInstance, null))
             {
                 sInstance = new SensorInformation();
             }
@@ -87,7 +89,7 @@ public sealed class SensorInformation : MonoBehaviour
     }
 
     /// <summary>
-    /// trueHeading depends on the location service, which Init starts.
+    /// trueHeading depends on the compass and the location service, which Init starts.
     /// </summary>
     public float DegreesToNorth
     {
@@ -107,6 +109,8 @@ public sealed class SensorInformation : MonoBehaviour
 
     private void Init()
     {
+        Input.gyro.enabled = true;
+        Input.compass.enabled = true;
         ActivateGPS();
     }
 

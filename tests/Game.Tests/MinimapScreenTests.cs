@@ -178,6 +178,7 @@ public class MinimapScreenTests : UiHostTest
         Assert.Equal(30f, float.Parse(roll.text), 0.01f);
         Input.gyro.attitude = Quaternion.AngleAxis(30, Vector3.up);
         SensorInformation sensors = SensorInformation.Instance;
+        Assert.Same(sensors, SensorInformation.Instance);
         Assert.Equal(330f, sensors.Yaw, 0.01f);
         Assert.Equal(LocationServiceStatus.Running, Input.location.status);
         Assert.Equal((59.3f, 18.1f, 12f, 5f, 42f), (sensors.Latitude, sensors.Longitude, sensors.Altitude, sensors.HorizontalAccuracy, sensors.DegreesToNorth));

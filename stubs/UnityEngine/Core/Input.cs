@@ -21,15 +21,19 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
+    // A sensor reports what the host sets only while the game has it enabled.
     public class Gyroscope
     {
+        Quaternion m_Attitude = Quaternion.identity;
         public bool enabled { get; set; }
-        public Quaternion attitude { get; set; } = Quaternion.identity;
+        public Quaternion attitude { get { return enabled ? m_Attitude : Quaternion.identity; } set { m_Attitude = value; } }
     }
 
     public class Compass
     {
-        public float trueHeading { get; set; }
+        float m_TrueHeading;
+        public bool enabled { get; set; }
+        public float trueHeading { get { return enabled ? m_TrueHeading : 0f; } set { m_TrueHeading = value; } }
     }
 
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }

@@ -17,7 +17,8 @@ namespace UnityEngine
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
         public override int GetHashCode() { return m_InstanceId; }
 
-        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
+        // A component made with new, not by AddComponent, has no object behind it and compares equal to null.
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed || (o is Component c && c.m_GameObject is null); }
         public static bool operator ==(Object a, Object b)
         {
             if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b);
