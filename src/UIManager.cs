@@ -145,9 +145,9 @@ public class UIManager : MonoBehaviour
                 // first frame it closes if it is still in view.
                 if (obj.lookTime > informationObjectLookTime && !Inventory.Instance.InventoryOpen)  // If the time needed to activate is fulfilled, activate the object
                 {
-                            // Only objects with alreadyActivated set are activated here; the timer
-                            // resets either way.
-                            if(obj.alreadyActivated)
+                            // Objects already activated immediately are not activated here again; the
+                            // timer resets either way.
+                            if(!obj.alreadyActivated)
                             {
                             obj.Activate(false);
                             activated.Add(obj);

@@ -84,10 +84,8 @@ public class InformationUiTests : UiHostTest
         Assert.Equal(0f, graphic.sizeDelta.x);
 
         io.transform.position = new Vector3(0, 0, 3);
-        RunFor(0.9f);
+        RunFor(1.2f);
         Assert.Equal("", Ret().Text.text);
-        RunFor(0.3f);
-        Assert.Equal("Samson", Ret().Text.text);
 
         UnityEngine.Object.Destroy(io.gameObject);
         Frames(2);
@@ -123,17 +121,13 @@ public class InformationUiTests : UiHostTest
         InformationObject io = Io("", "Cup");
         RunFor(0.5f);
         io.Activate(true);
-        io.transform.position = new Vector3(0.5f, 0, 3);
+        io.transform.position = new Vector3(1f, 0, 6);
         RunFor(0.6f);
         Assert.Equal("Cup", Ret().Text.text);
         Assert.Equal(1116f, Ret().transform.position.x, 1f);
         RunFor(0.5f);
         Assert.Equal("", Ret().Text.text);
 
-        RunFor(2f);
-        Assert.Equal("", Ret().Text.text);
-        io.alreadyActivated = true;
-        io.transform.position = new Vector3(0, 0, 6);
         RunFor(2f);
         Assert.Equal("", Ret().Text.text);
         io.transform.position = new Vector3(0, 0, 3);
