@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections;
+using System.Globalization;
 using UnityEngine.UI;
 
 [RequireComponent(typeof(Image))]
@@ -30,8 +31,8 @@ public sealed class UIMap : MonoBehaviour
     {
         string httpRequest = "https://maps.googleapis.com/maps/api/staticmap?";
 
-        string style = "&center=-33.88646099914793,151.0382363736629&zoom=18&format=png&maptype=roadmap&style=element:labels%7Cvisibility:off&style=feature:administrative%7Celement:geometry%7Cvisibility:off&style=feature:landscape%7Cvisibility:off&style=feature:landscape.man_made%7Cvisibility:off&style=feature:landscape.natural%7Cvisibility:off&style=feature:poi%7Cvisibility:off&style=feature:road%7Ccolor:0xFFFFFFFF%7Cweight:8&style=feature:transit%7Ccolor:0xFFFFFFFF&style=feature:water%7Cvisibility:off";
-        string center = "center=" + latitude + "," + longitude;
+        string style = "&format=png&maptype=roadmap&style=element:labels%7Cvisibility:off&style=feature:administrative%7Celement:geometry%7Cvisibility:off&style=feature:landscape%7Cvisibility:off&style=feature:landscape.man_made%7Cvisibility:off&style=feature:landscape.natural%7Cvisibility:off&style=feature:poi%7Cvisibility:off&style=feature:road%7Ccolor:0xFFFFFFFF%7Cweight:8&style=feature:transit%7Ccolor:0xFFFFFFFF&style=feature:water%7Cvisibility:off";
+        string center = "center=" + latitude.ToString(CultureInfo.InvariantCulture) + "," + longitude.ToString(CultureInfo.InvariantCulture);
         string zoom = "&zoom=" + 17;
         string size = "&size=" + 1000 + "x" + 1000;
         string apikey = "&key=YOUR_GOOGLE_MAPS_API_KEY"; 
@@ -40,10 +41,22 @@ public sealed class UIMap : MonoBehaviour
         Debug.Log(httpRequest.Replace(apikey, string.Empty));
         WWW request = new WWW(httpRequest); 
         yield return request;
+        if (!string.IsNullOrEmpty(request.error))
+        {
+            Debug.Log(request.error);
+            yield break;
+        }
         Texture2D tex = request.texture;
+        request.Dispose();
         // Uploads without mipmaps and drops the CPU copy, so the pixels can no longer be read from
         // script.
         tex.Apply(false, true);
+        // The texture and sprite of an earlier call are replaced, so they are destroyed.
+        if (this.tex != null)
+        {
+            Destroy(this.tex);
+            Destroy(mapImage.sprite);
+        }
         this.tex = tex;
         // The sprite covers the whole downloaded texture, with its pivot at the centre.
         mapImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));

@@ -156,6 +156,7 @@ public class MinimapScreenTests : UiHostTest
     [Fact]
     public void DeviceSettingsSensorsAndMapsShowUp()
     {
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         QualitySettings.vSyncCount = 1;
         Go("Rate").AddComponent<SetFrameRate>();
         Assert.Equal(120, Application.targetFrameRate);
@@ -186,7 +187,9 @@ public class MinimapScreenTests : UiHostTest
         string request = Logs.Find(l => l.Contains("staticmap"));
         Assert.Contains("center=43.64298,-79.40301", request);
         Assert.DoesNotContain("key=", request);
+        Assert.DoesNotContain("&center", request);
         Assert.Same(map.GetComponent<UIMap>().tex, map.sprite.texture);
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 
         Camera cam = Go("Cam").AddComponent<Camera>();
         cam.aspect = 1f;

@@ -33,7 +33,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         public WWW(string url)
         {
@@ -43,7 +43,9 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public Texture2D texture { get; private set; }
+        public string error { get { return null; } }
         public override bool keepWaiting { get { return !isDone; } }
+        public void Dispose() { }
     }
 }
 
