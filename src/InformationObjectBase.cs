@@ -29,6 +29,7 @@ public abstract class InformationObjectBase : MonoBehaviour
 	{
 		InformationObjects.Add(this);
 		
+		numberID = "";
 		for (int i = 0; i < name.Length; i++)
 		{
 			int ascii = name[i];
@@ -39,7 +40,7 @@ public abstract class InformationObjectBase : MonoBehaviour
 
 	void OnDisable () 
 	{
-
+		InformationObjects.Remove(this);
 	}
 
 	

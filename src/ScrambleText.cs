@@ -142,8 +142,11 @@ public sealed class ScrambleText : MonoBehaviour {
 		// letters at 0.1 s.
 		List<int> canScramble = new List<int>();
 
-		canScramble.Add(indices [currentIndex]);
-		currentIndex++;
+		if (str.Length > 0)
+		{
+			canScramble.Add(indices [currentIndex]);
+			currentIndex++;
+		}
 
 		while (canScramble.Count < str.Length)
         {

@@ -31,8 +31,8 @@ public class TextTyperARInfo : MonoBehaviour {
         message = textComp.text;
         // Cleared so that only the coroutine's typing fills the text.
         textComp.text = string.Empty;
-        StartCoroutine(TypeText());
         blipAudioSource = GetComponent<AudioSource>();
+        StartCoroutine(TypeText());
     }
 
     /// <summary>

@@ -170,7 +170,9 @@ public class TextUI : MonoBehaviour {
 
         Activate();
 
-        
+        // A string still typing stops, so only the new one fills the message.
+        if (coroutine != null)
+            StopCoroutine(coroutine);
         coroutine = StartCoroutine(ShowText(str));
     }
 
@@ -184,7 +186,7 @@ public class TextUI : MonoBehaviour {
         
  
         // New strings are blocked only during this 0.5 s realtime delay. After it, another call
-        // can start a second typing coroutine.
+        // stops this coroutine and starts its own.
         isReadyForNextString = false;
 
         yield return new WaitForSecondsRealtime(0.5f);

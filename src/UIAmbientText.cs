@@ -47,6 +47,7 @@ public class UIAmbientText : MonoBehaviour
 		if (!target)
 		{
 			Debug.Log("Set Target empty!!!!");
+			return;
 		}
 		this.m_targetIsSet = true;
 		this.target = target;

@@ -336,6 +336,11 @@ public class InteractableTests : RigTest
         Assert.Equal(2, Voice.playedClips.Count);
         Assert.InRange(Message.color.a, 0.5f, 0.9f);
 
+        TextUI.Instance.NextString("Look around the room.");
+        RunFor(0.6f, dt);
+        TextUI.Instance.NextString("Find the gun.");
+        RunFor(0.9f, dt);
+        Assert.Equal("Find the gun.", Message.text);
         TextUI.Instance.NextString("Find the gun.");
         RunFor(0.6f, dt);
         Assert.NotEqual("", Message.text);
