@@ -17,7 +17,7 @@ public class TimelineController : MonoBehaviour
 
 	public void Toggle()
 	{
-		if (this.playableDirector.time == 0.0)
+		if (this.playableDirector.time <= 0.009999999776482582)
 		{
 			this.Play();
 			return;

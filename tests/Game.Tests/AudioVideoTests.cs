@@ -256,7 +256,7 @@ public class AudioVideoTests : HostTest
         tc.Toggle();
         Frames(10);
         Assert.Equal((PlayState.Paused, 0.01), (d.state, System.Math.Round(d.time, 6)));
-        tc.Play();
+        tc.Toggle();
         Frames(10);
         Assert.Equal((PlayState.Playing, 0.21), (d.state, System.Math.Round(d.time, 4)));
     }
