@@ -14,6 +14,12 @@ public class ExtraSound : MonoBehaviour
         m_item.OnInteract += Interact;
     }
 
+    private void OnDisable()
+    {
+        m_item.OnTryInteract -= TryInteract;
+        m_item.OnInteract -= Interact;
+    }
+
     // Start is called before the first frame update
     void Start()
     {

@@ -29,8 +29,11 @@ public class FingerPrintManager : MonoBehaviour {
         {
             Debug.Log("No interactable pickup on object");
         }
-        //Get notified when picked up
-        m_InteractablePickup.OnPickedUp += ObjectPickedUp;
+        else
+        {
+            //Get notified when picked up
+            m_InteractablePickup.OnPickedUp += ObjectPickedUp;
+        }
 
         foreach (FingerPrint fp in m_FingerPrints)
         {
@@ -167,21 +170,20 @@ public class FingerPrintManager : MonoBehaviour {
             if (!cleaned)
             {
                 count++;
-                if (m_soundEffect != null)
-                    m_soundEffect.PlayOneShot(m_soundEffect.clip);
-
-                // Both keys must exist in Keys.json, since GetKey throws otherwise.
-                string[] arr = KeyDatabase.Instance.GetKey("SamsonOkayThatShouldBeEnough");
-                StartCoroutine(_ClearVoice(1f, m_cleanedSource.clip, arr[1]));
-                arr = KeyDatabase.Instance.GetKey("SamsonOutOfHere");
-                StartCoroutine(_ClearVoice(6f, m_getTheHellOut.clip, arr[1]));
                 Image fpImage = fprint.GetComponent<Image>();
                 fpImage.color = new Color(fpImage.color.r, fpImage.color.g, fpImage.color.b, 0);
 
                 if (count == m_FingerPrints.Count) //once all fingerprints are cleared
                 {
                     cleaned = true;
+                    if (m_soundEffect != null)
+                        m_soundEffect.PlayOneShot(m_soundEffect.clip);
 
+                    // Both keys must exist in Keys.json, since GetKey throws otherwise.
+                    string[] arr = KeyDatabase.Instance.GetKey("SamsonOkayThatShouldBeEnough");
+                    StartCoroutine(_ClearVoice(1f, m_cleanedSource.clip, arr[1]));
+                    arr = KeyDatabase.Instance.GetKey("SamsonOutOfHere");
+                    StartCoroutine(_ClearVoice(6f, m_getTheHellOut.clip, arr[1]));
                 }
             }
         }

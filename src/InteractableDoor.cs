@@ -106,6 +106,7 @@ public class InteractableDoor : InteractableReciever {
 			targetTransform.localRotation = Quaternion.Lerp(start, end, f);
 			yield return null;
 		}
+		targetTransform.localRotation = end;
 		isLerpingRotation = false;
 	}
 
@@ -115,6 +116,7 @@ public class InteractableDoor : InteractableReciever {
 			targetTransform.localPosition = Vector3.Lerp(start, end, f);
 			yield return null;
 		}
+		targetTransform.localPosition = end;
 		isLerpingPosition = false;
 	}
 

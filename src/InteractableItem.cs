@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public class InteractableItem : MonoBehaviour {
 	public const int InteractableLayer = 13;
@@ -86,7 +87,7 @@ public class InteractableItem : MonoBehaviour {
 		}
 		
 		lastInteractTime = Time.unscaledTime;
-		foreach (string item in requireItemIDList) {
+		foreach (string item in requireItemIDList.DefaultIfEmpty(string.Empty)) {
 			if (!Interactable || (item != string.Empty && !Inventory.Instance.HasItem(item))) {
 				if (playOnTryInteract != null) {
 					string[] text = KeyDatabase.Instance.GetKey(tryKey);
@@ -118,7 +119,7 @@ public class InteractableItem : MonoBehaviour {
 			return false;
 		}
 
-		if (TutorialController.Instance.doorFx != null)
+		if (TutorialController.Instance != null && TutorialController.Instance.doorFx != null)
 		{
 			TutorialController.Instance.doorFx.SetActive(false);
 		}

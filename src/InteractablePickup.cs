@@ -101,7 +101,7 @@ public class InteractablePickup : InteractableItem
                 continue;
             if (renderers[i].sharedMaterial.shader.name != "Standard")
                 continue;
-            saveEmission[i] = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+            saveEmission[i] = renderers[i].sharedMaterial.GetColor("_EmissionColor");
         }
     }
 
@@ -113,7 +113,8 @@ public class InteractablePickup : InteractableItem
     protected void OnDestroy()
     {
         base.OnDestroy();
-        pickupItems.Remove(ID);
+        if (pickupItems.ContainsKey(ID) && pickupItems[ID] == this)
+            pickupItems.Remove(ID);
         InteractableItem.interacting = false;
         this.OnDropped = null;
         this.OnPickedUp = null;

@@ -491,6 +491,7 @@ public class Inventory : MonoBehaviour
 			{
 				return;
 			}
+			Inventory.Instance.InitInventory();
 			int i = 0;
 			while (i < Inventory.Instance.inventorySlotsAmount)
 			{

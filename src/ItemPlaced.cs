@@ -18,11 +18,14 @@ public class ItemPlaced : MonoBehaviour {
 
         thisInteractablePickup = gameObject.GetComponent<InteractablePickup>();
         thisInteractablePickup.OnDropped += HandleOnDropped;
-        // Every ItemPlaced subscribes, so one placement reaches the NPC manager once per
-        // ItemPlaced in the scene.
         inventory.OnInventoryItemPlaced += HandleOnPlaced;
 
 	}
+
+    void OnDestroy()
+    {
+        inventory.OnInventoryItemPlaced -= HandleOnPlaced;
+    }
 	
 	// Update is called once per frame
 	void Update () {
@@ -36,6 +39,7 @@ public class ItemPlaced : MonoBehaviour {
 
     void HandleOnPlaced(ItemPlaced item)
     {
-        npcManager.ItemPlaced(item);
+        if (item == this)
+            npcManager.ItemPlaced(item);
     }
 }

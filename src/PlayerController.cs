@@ -500,7 +500,7 @@ public class PlayerController : MonoBehaviour
             if(v.collider.gameObject.layer == LayerMask.NameToLayer("ItemInHand"))
             {
                 Debug.Log("Collision with : " + v.collider.name);
-                if(!TutorialController.Instance.GunCleaned && v.collider.tag == "Revolver" && Inventory.Instance.HasItem("Tissue"))
+                if(TutorialController.Instance != null && !TutorialController.Instance.GunCleaned && v.collider.tag == "Revolver" && Inventory.Instance.HasItem("Tissue"))
                 {
                     v.collider.GetComponentInChildren<FingerPrint>().Clear();
                     TutorialController.Instance.GunCleaned = true;

@@ -181,7 +181,7 @@ public class InteractableTests : RigTest
         d.transform.SetParent(gun.transform);
         d.SetActive(true);
         Frames(1);
-        Assert.False(drum.Interactable);
+        Assert.False(drum.Interactable || drum.Activate());
         Assert.True(gun.Activate());
         Frames(1);
         Assert.True(drum.Interactable && drum.Activate() && !drum.OriginalState);
@@ -305,7 +305,7 @@ public class InteractableTests : RigTest
         Assert.False(Tut.GunCleaned);
         Inventory.Instance.PickupItem("Tissue");
         TapCenter();
-        Assert.True(Tut.GunCleaned && wipe.playedClips.Count > 0);
+        Assert.True(Tut.GunCleaned && wipe.playedClips.Count == 1);
         Assert.All(prints, p => Assert.Equal(0f, p.GetComponent<Image>().color.a));
         RunFor(0.9f);
         Assert.Empty(Voice.playedClips);

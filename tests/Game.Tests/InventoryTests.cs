@@ -13,6 +13,7 @@ public class InventoryTests : HostTest
         PlayerScene.Item("Coin", Vector3.zero, true).gameObject.AddComponent<ItemPlaced>();
         PlayerScene w = new PlayerScene();
         NPCManager npc = new GameObject("NPCs").AddComponent<NPCManager>();
+        PlayerScene.Item("Box", Vector3.zero).gameObject.AddComponent<ItemPlaced>();
         Frames(2);
         w.Inv.PickupItem("Tissue");
         w.Inv.PickupItem("Coin");
@@ -60,6 +61,8 @@ public class InventoryTests : HostTest
         Frames(1);
         Assert.True(w.Shown("inventoryButton"));
         w.Inv.PickupItem("Tissue");
+        SaveManager.Instance.SaveGame();
+        SaveManager.Instance.LoadGame();
         Assert.Equal(new[] { "Coin", "Tissue" }, w.Inv.slots.Take(2).Select(s => s.itemID));
         w.Inv.OnInventoryPanelPressed(panel);
         Assert.Equal("TissueIcon", pressed);

@@ -348,9 +348,14 @@ public class PlayerTests : HostTest
         int picked = 0, dropped = 0;
         coin.OnPickedUp += p => picked++;
         coin.OnDropped += p => dropped++;
+        w.Tut.gameObject.SetActive(false);
         Frames(2);
         w.Tap(coin.transform.position);
         RunFor(0.5f);
+        string used = null;
+        InteractableItem.OnGlobalInteract += id => used = id;
+        w.Tap(coin.transform.position);
+        Assert.Equal("Coin", used);
         Rigidbody rb = coin.GetComponent<Rigidbody>();
         Collider col = coin.GetComponent<Collider>();
         Assert.Same(w.Cam.transform, coin.transform.parent);
