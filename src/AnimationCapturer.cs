@@ -60,9 +60,12 @@ public class AnimationCapturer : MonoBehaviour
         
         
         Debug.Log("# Keyframes  " + tempListPos.Length);
+        PositionX.Clear(); PositionY.Clear(); PositionZ.Clear();
+        RotationX.Clear(); RotationY.Clear(); RotationZ.Clear(); RotationW.Clear();
 
         for (int index = 0; index < tempListPos.Length; index++)
         {
+            runtime = m_times[index];
             PositionX.Add(new Keyframe(runtime, tempListPos[index].x));
             PositionY.Add(new Keyframe(runtime, tempListPos[index].y));
             PositionZ.Add(new Keyframe(runtime, tempListPos[index].z));
@@ -70,7 +73,6 @@ public class AnimationCapturer : MonoBehaviour
             RotationY.Add(new Keyframe(runtime, tempListRot[index].y));
             RotationZ.Add(new Keyframe(runtime, tempListRot[index].z));
             RotationW.Add(new Keyframe(runtime, tempListRot[index].w));
-            runtime = m_times[index];
         }
         AnimationCurve curveX = new AnimationCurve(PositionX.ToArray());
         AnimationCurve curveY = new AnimationCurve(PositionY.ToArray());

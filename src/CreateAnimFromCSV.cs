@@ -38,6 +38,10 @@ public class CreateAnimFromCSV : MonoBehaviour
     {
         string input = OpenFile();
         string[] lines = input.Split("\n"[0]);
+        // A new read replaces the rows of an earlier one.
+        PositionX.Clear(); PositionY.Clear(); PositionZ.Clear();
+        RotationX.Clear(); RotationY.Clear(); RotationZ.Clear(); RotationW.Clear();
+        m_times.Clear();
 
         for (int i = 0; i < lines.Length-1; i++)
         {
@@ -61,9 +65,12 @@ public class CreateAnimFromCSV : MonoBehaviour
     {
         float runtime = 0;
         Debug.Log("# Keyframes  " + PositionX.Count);
+        KF_PositionX.Clear(); KF_PositionY.Clear(); KF_PositionZ.Clear();
+        KF_RotationX.Clear(); KF_RotationY.Clear(); KF_RotationZ.Clear(); KF_RotationW.Clear();
 
         for (int index = 0; index < PositionX.Count; index++)
         {
+            runtime = m_times[index];
             KF_PositionX.Add(new Keyframe(runtime, PositionX[index]));
             KF_PositionY.Add(new Keyframe(runtime, PositionY[index]));
             KF_PositionZ.Add(new Keyframe(runtime, PositionZ[index]));
@@ -71,8 +78,6 @@ public class CreateAnimFromCSV : MonoBehaviour
             KF_RotationY.Add(new Keyframe(runtime, RotationY[index]));
             KF_RotationZ.Add(new Keyframe(runtime, RotationZ[index]));
             KF_RotationW.Add(new Keyframe(runtime, RotationW[index]));
-
-            runtime = m_times[index];
         }
         AnimationCurve curveX = new AnimationCurve(KF_PositionX.ToArray());
         AnimationCurve curveY = new AnimationCurve(KF_PositionY.ToArray());

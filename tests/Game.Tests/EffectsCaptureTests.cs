@@ -161,7 +161,7 @@ public class EffectsCaptureTests : HostTest
         var maker = Go("Maker").AddComponent<CreateAnimFromCSV>();
         maker.path = "cam.csv";
         Input.SetKey(KeyCode.C, true);
-        Frames(1);
+        Frames(2);
         Input.SetKey(KeyCode.C, false);
         var clip = (AnimationClip)Field(maker, "m_Clip");
         Assert.Equal(7, clip.curves.Count);
