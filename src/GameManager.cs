@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour
         fsm.Start();
         gameIsRunning = true;
 
+        InteractableItem.OnGlobalInteract -= NextLevelDoor;
         InteractableItem.OnGlobalInteract += NextLevelDoor;
     }
 
@@ -242,6 +243,7 @@ public class GameManager : MonoBehaviour
     public void Reset()
     {
         Instance = null;
+        InteractableItem.OnGlobalInteract -= NextLevelDoor;
         InteractablePickup.pickupItems = new Dictionary<string, InteractablePickup>();
         Destroy(this.gameObject);
     }

@@ -11,7 +11,9 @@ public class GlitchDeformer : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        deformingMesh = GetComponent<SkinnedMeshRenderer>().sharedMesh;
+        // A copy is deformed, so the shared mesh asset and its other users stay as they are.
+        deformingMesh = Instantiate(GetComponent<SkinnedMeshRenderer>().sharedMesh);
+        GetComponent<SkinnedMeshRenderer>().sharedMesh = deformingMesh;
         originalVertices = deformingMesh.vertices;
         displacedVertices = new Vector3[originalVertices.Length];
         for (int i = 0; i < originalVertices.Length; i++)

@@ -45,7 +45,7 @@ public class EffectsCaptureTests : HostTest
         go.AddComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
         go.AddComponent<GlitchDeformer>();
         Frames(10);
-        Assert.Equal(original.Select(v => v * Mathf.Sin(Time.time)), mesh.vertices);
+        Assert.Equal(original.Select(v => v * Mathf.Sin(Time.time)), go.GetComponent<SkinnedMeshRenderer>().sharedMesh.vertices);
     }
 
     [Fact]
