@@ -35,6 +35,10 @@ public class AwarenessSignMinimap : MonoBehaviour
         }
         if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Cautious)
         {
+            if (m_SignNormal)
+            {
+                m_SignNormal.SetActive(false);
+            }
             if(m_SignQustion)
             {
                 m_SignQustion.SetActive(true);
@@ -46,6 +50,10 @@ public class AwarenessSignMinimap : MonoBehaviour
         }
         else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Alarmed)
         {
+            if (m_SignNormal)
+            {
+                m_SignNormal.SetActive(false);
+            }
             if (m_SignQustion)
             {
                 m_SignQustion.SetActive(false);

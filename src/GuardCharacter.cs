@@ -137,7 +137,7 @@ public class GuardCharacter : MonoBehaviour
             m_ActiveAwarenessLevel = AwarenessLevel.Cautious;
         }
 
-        else if (m_HearValue > 2f && m_HearValue < 10f)
+        else if (m_HearValue > 2f)
         {
             Debug.Log("Hear value " + m_HearValue);
             m_ActiveAwarenessLevel = AwarenessLevel.Alarmed;
@@ -168,7 +168,7 @@ public class GuardCharacter : MonoBehaviour
                 }
 
                 m_ActiveAwarenessLevel = AwarenessLevel.Calm;
-
+                m_CautiousTime = 0;
                 
             }
         }
@@ -209,12 +209,13 @@ public class GuardCharacter : MonoBehaviour
     {
         m_ActiveAwarenessLevel = AwarenessLevel.Calm;
         m_ThisKnockOutCooldown = m_KnockOutCoolDownTime;
+        m_CautiousTime = 0;
         m_GuardNavigation.MoveNPC();
     }
     // Update is called once per frame
     void Update()
     {
-        if (m_PlayerChar.m_Hidden == false)
+        if (m_PlayerChar.m_Hidden == false || m_ActiveAwarenessLevel == AwarenessLevel.KnockedOut)
         {
             switch (m_ActiveAwarenessLevel)
             {

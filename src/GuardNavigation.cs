@@ -181,7 +181,7 @@ public class GuardNavigation : MonoBehaviour {
     IEnumerator _CheckPosition(float time)
     {
         float timer = Time.time + time;
-        while (m_Agent.remainingDistance > m_Agent.stoppingDistance)
+        while (m_Agent.pathPending || m_Agent.remainingDistance > m_Agent.stoppingDistance)
         {
             yield return null;
         }

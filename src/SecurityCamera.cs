@@ -13,8 +13,8 @@ public class SecurityCamera : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_FromQuaternion = transform.rotation * Quaternion.Euler(transform.up * 0);
-        m_ToQuaternion = transform.rotation * Quaternion.Euler(transform.up * 60);
+        m_FromQuaternion = Quaternion.Euler(Vector3.up * 0) * transform.rotation;
+        m_ToQuaternion = Quaternion.Euler(Vector3.up * 60) * transform.rotation;
         m_FieldOfView = 30.0f;
     }
 

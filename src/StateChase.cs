@@ -53,7 +53,6 @@ public class StateChase : NPCBaseFSM
                 }
 
 
-                NPCAIref.PlayerLastSeen = player.transform.position;
                 agent.speed = initialSpeed * 3;
 
                 //if the player stays out of sight for chaseTime seconds, visual contact is lost.

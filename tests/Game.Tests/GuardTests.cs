@@ -74,11 +74,13 @@ public class GuardTests : HostTest
     {
         MakePlayer(new Vector3(0, 0, 6));
         GuardCharacter guard = Guard(1.1f, Vector3.zero);
+        guard.m_HearSensitivity = 0;
         Frames(1);
         Is(Level.Cautious, guard);
         Assert.Equal(new Vector3(0, 0, 3), Agent(guard).destination);
+        RunFor(1f);
         player.transform.position = new Vector3(0, 0, -20);
-        RunFor(2.8f);
+        RunFor(1.8f);
         Assert.True(Agent(guard).isStopped);
         RunFor(6.2f);
         Assert.False(Agent(guard).isStopped);
@@ -107,6 +109,8 @@ public class GuardTests : HostTest
         cautious.m_HearSensitivity = 4;
         alarmed.m_HearSensitivity = 12;
         far.m_HearSensitivity = 100;
+        GuardCharacter loud = Guard(1f, new Vector3(1, 0, -1));
+        loud.m_HearSensitivity = 10;
         for (int i = 0; i < 10; i++)
         {
             player.transform.position += new Vector3(0.02f, 0, 0);
@@ -116,6 +120,7 @@ public class GuardTests : HostTest
         Is(Level.Cautious, cautious);
         Is(Level.Alarmed, alarmed);
         Is(Level.Calm, far);
+        Is(Level.Alarmed, loud);
         Vector3 heard = new Vector3(0.04f, 0, -1);
         Assert.True(Vector3.Distance(Agent(cautious).destination, heard) > 0.5f);
         RunFor(1.35f);
@@ -162,7 +167,12 @@ public class GuardTests : HostTest
     [Fact]
     public void PunchFromBehindKnocksTheGuardOutUntilItWakes()
     {
-        MakePlayer(new Vector3(0, 0, 0.5f));
+        PostProcessingChanger changer = Go("PostProcessing").AddComponent<PostProcessingChanger>();
+        changer.SetField("m_PostProcessing", ScriptableObject.CreateInstance<PostProcessingProfile>());
+        GameObject zone = Go("HideZone");
+        zone.tag = "HideZone";
+        zone.AddComponent<HideZone>().SetField("m_SafeAnimation", zone.AddComponent<Animation>());
+        MakePlayer(new Vector3(0, 0, 0.5f), changer);
         AudioSource punch = Go("Punch").AddComponent<AudioSource>(), grunt = Go("Grunt").AddComponent<AudioSource>();
         punch.clip = Clip("punch");
         grunt.clip = Clip("grunt");
@@ -183,7 +193,10 @@ public class GuardTests : HostTest
         Assert.Single(grunt.playedClips);
         Assert.True(Agent(guard).isStopped);
         Assert.False(guard.transform.Find("Sight").gameObject.activeSelf);
-        RunFor(22f);
+        player.SendMessage("OnTriggerEnter", zone.AddComponent<BoxCollider>());
+        RunFor(21.7f);
+        Is(Level.KnockedOut, guard);
+        RunFor(0.3f);
         Is(Level.Calm, guard);
         Assert.False(prompt.activeSelf);
         RunFor(8f);
@@ -199,6 +212,7 @@ public class GuardTests : HostTest
         MakePlayer(new Vector3(5, 0, -5));
         GuardCharacter first = Guard(2f, Vector3.zero), second = Guard(2f, new Vector3(-6, 0, 0));
         GameObject camera = Go("SecurityCamera");
+        camera.transform.rotation = Quaternion.Euler(30, 0, 0);
         camera.AddComponent<SecurityCamera>().SetField("m_PlayerChar", player).SetField("m_Guards", new List<GuardCharacter> { first });
         GameObject cone = Go("Cone", camera.transform, new Vector3(0, 0, 30));
         cone.tag = "SecurityCam";
@@ -215,9 +229,9 @@ public class GuardTests : HostTest
         RunFor(5f);
         Near(first.transform.position, new Vector3(5, 0, -5));
         Near(second.transform.position, new Vector3(-6, 0, 4));
-        Assert.Equal(30f, camera.transform.eulerAngles.y, 0);
+        Near(camera.transform.eulerAngles, new Vector3(30, 30, 0), 0.5f);
         RunFor(5f);
-        Assert.Equal(60f, camera.transform.eulerAngles.y, 0);
+        Near(camera.transform.eulerAngles, new Vector3(30, 60, 0), 0.5f);
     }
 
     static bool Pulses(Color to, float seconds, params Func<Color>[] colors)

@@ -146,6 +146,7 @@ public class NpcTests : HostTest
         MakePlayer(new Vector3(0, 0, 40));
         NPCAI npc = Npc(Vector3.zero, "Chase");
         npc.PlayerLastSeen = player.transform.position;
+        player.transform.position = new Vector3(3, 0, 40);
         RunFor(4.9f);
         Assert.Equal("Chase", State(npc));
         Assert.Equal(3.3f, Agent(npc).speed, 3);
