@@ -113,7 +113,7 @@ public class InteractablePickup : InteractableItem
     protected void OnDestroy()
     {
         base.OnDestroy();
-        if (pickupItems.ContainsKey(ID) && pickupItems[ID] == this)
+        if (pickupItems.TryGetValue(ID, out InteractablePickup registered) && registered == this)
             pickupItems.Remove(ID);
         InteractableItem.interacting = false;
         this.OnDropped = null;

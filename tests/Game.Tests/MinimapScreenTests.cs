@@ -156,6 +156,7 @@ public class MinimapScreenTests : UiHostTest
     [Fact]
     public void DeviceSettingsSensorsAndMapsShowUp()
     {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         QualitySettings.vSyncCount = 1;
         Go("Rate").AddComponent<SetFrameRate>();
@@ -189,7 +190,7 @@ public class MinimapScreenTests : UiHostTest
         Assert.DoesNotContain("key=", request);
         Assert.DoesNotContain("&center", request);
         Assert.Same(map.GetComponent<UIMap>().tex, map.sprite.texture);
-        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = culture;
 
         Camera cam = Go("Cam").AddComponent<Camera>();
         cam.aspect = 1f;
