@@ -12,7 +12,7 @@ public class Inventory : MonoBehaviour
 	{
 		get
 		{
-			return this.inventoryOpen;
+			return inventoryOpen;
 		}
 	}
 
@@ -24,51 +24,51 @@ public class Inventory : MonoBehaviour
 
 	private void Awake()
 	{
-		if (this.mainCamera == null)
+		if (mainCamera == null)
 		{
-			this.mainCamera = Camera.main;
+			mainCamera = Camera.main;
 		}
 		if (Inventory.Instance != null)
 		{
 			throw new Exception("There are multiple Inventory Instances in the Scene!");
 		}
 		Inventory.Instance = this;
-		this.InitInventory();
+		InitInventory();
 	}
 
 	private void Start()
 	{
-		InteractableItem.OnGlobalStopInteract += new Action<string>(this.CheckCanOpenInventory);
+		InteractableItem.OnGlobalStopInteract += CheckCanOpenInventory;
 	}
 
 	private void OnDestroy()
 	{
-		InteractableItem.OnGlobalStopInteract -= new Action<string>(this.CheckCanOpenInventory);
+		InteractableItem.OnGlobalStopInteract -= CheckCanOpenInventory;
 	}
 
 	private void InitInventory()
 	{
-		this.slots = new Inventory.InventorySlot[this.inventorySlotsAmount];
-		for (int i = 0; i < this.slots.Length; i++)
+		slots = new InventorySlot[inventorySlotsAmount];
+		for (int i = 0; i < slots.Length; i++)
 		{
-			this.slots[i] = new Inventory.InventorySlot(null, null);
+			slots[i] = new InventorySlot(null, null);
 		}
 	}
 
 	private void Update()
 	{
-		if (InteractableItem.Interacting && !this.inventoryOpen)
+		if (InteractableItem.Interacting && !inventoryOpen)
 		{
 			UIManager.Instance.inventoryButton.gameObject.SetActive(false);
 		}
-		else if (this.inventoryOpen && this.inventoryHasItem)
+		else if (inventoryOpen && inventoryHasItem)
 		{
 			UIManager.Instance.leftArrow.gameObject.SetActive(true);
 			UIManager.Instance.rightArrow.gameObject.SetActive(true);
-			UIManager.Instance.RightArrowPressed = new Action(this.InventoryRight);
-			UIManager.Instance.LeftArrowPressed = new Action(this.InventoryLeft);
+			UIManager.Instance.RightArrowPressed = InventoryRight;
+			UIManager.Instance.LeftArrowPressed = InventoryLeft;
 		}
-		else if (this.inventoryOpen)
+		else if (inventoryOpen)
 		{
 			UIManager.Instance.leftArrow.gameObject.SetActive(false);
 			UIManager.Instance.rightArrow.gameObject.SetActive(false);
@@ -79,21 +79,21 @@ public class Inventory : MonoBehaviour
 
 	public void CheckCanOpenInventory(string id)
 	{
-		if (!InteractableItem.Interacting && !this.InventoryOpen)
+		if (!InteractableItem.Interacting && !InventoryOpen)
 		{
 			UIManager.Instance.inventoryButton.gameObject.SetActive(false);
 			return;
 		}
-		UIManager.Instance.inventoryButton.gameObject.SetActive(this.slots.Where((Inventory.InventorySlot x) => x.containsItem).ToArray<Inventory.InventorySlot>().Length > 0 || this.inventoryOpen);
+		UIManager.Instance.inventoryButton.gameObject.SetActive(slots.Where(x => x.containsItem).ToArray().Length > 0 || inventoryOpen);
 	}
 
 	private void Create3DInventory()
 	{
-		this.inventoryParent = new GameObject("InventoryParent");
-		this.currentSlot = this.slots.Length - 1;
-		if (this.usingItemObject == null)
+		inventoryParent = new GameObject("InventoryParent");
+		currentSlot = slots.Length - 1;
+		if (usingItemObject == null)
 		{
-			this.InventoryLinearSearch(1, true);
+			InventoryLinearSearch(1, true);
 		}
 	}
 
@@ -103,84 +103,84 @@ public class Inventory : MonoBehaviour
 		{
 			return;
 		}
-		int num = this.currentSlot;
-		int i = this.currentSlot;
+		int startSlot = currentSlot;
+		int i = currentSlot;
 		do
 		{
-			i = (i + dir + this.slots.Length) % this.slots.Length;
-			if (this.slots[i].containsItem)
+			i = (i + dir + slots.Length) % slots.Length;
+			if (slots[i].containsItem)
 			{
-				this.currentSlot = i;
+				currentSlot = i;
 				break;
 			}
 		}
-		while (i != this.currentSlot);
-		if (i == num)
+		while (i != currentSlot);
+		if (i == startSlot)
 		{
 			return;
 		}
-		if (this.usingItemID != string.Empty)
+		if (usingItemID != string.Empty)
 		{
 			if (dir > 0)
 			{
-				base.StartCoroutine(this.LerpAndDestroy(this.usingItemObject.transform, Vector3.zero + Vector3.forward * this.usingItemObject.DistanceFromScreen, Vector3.left + Vector3.forward * this.usingItemObject.DistanceFromScreen, 0.5f, true));
+				StartCoroutine(LerpAndDestroy(usingItemObject.transform, Vector3.zero + Vector3.forward * usingItemObject.DistanceFromScreen, Vector3.left + Vector3.forward * usingItemObject.DistanceFromScreen, 0.5f, true));
 			}
 			else
 			{
-				base.StartCoroutine(this.LerpAndDestroy(this.usingItemObject.transform, Vector3.zero + Vector3.forward * this.usingItemObject.DistanceFromScreen, Vector3.right + Vector3.forward * this.usingItemObject.DistanceFromScreen, 0.5f, true));
+				StartCoroutine(LerpAndDestroy(usingItemObject.transform, Vector3.zero + Vector3.forward * usingItemObject.DistanceFromScreen, Vector3.right + Vector3.forward * usingItemObject.DistanceFromScreen, 0.5f, true));
 			}
-			this.PickupItem(this.usingItemID);
-			this.usingItemObject = null;
-			this.usingItemID = string.Empty;
+			PickupItem(usingItemID);
+			usingItemObject = null;
+			usingItemID = string.Empty;
 		}
-		this.SelectSlot(i, initialSearch ? 0 : dir);
+		SelectSlot(i, initialSearch ? 0 : dir);
 	}
 
 	public void InventoryRight()
 	{
-		this.InventoryLinearSearch(1, false);
+		InventoryLinearSearch(1);
 	}
 
 	public void InventoryLeft()
 	{
-		this.InventoryLinearSearch(-1, false);
+		InventoryLinearSearch(-1);
 	}
 
 	private void HandleEvents()
 	{
-		UIManager.Instance.RightArrowPressed -= new Action(this.InventoryRight);
-		UIManager.Instance.LeftArrowPressed -= new Action(this.InventoryLeft);
+		UIManager.Instance.RightArrowPressed -= InventoryRight;
+		UIManager.Instance.LeftArrowPressed -= InventoryLeft;
 		UIManager.Instance.leftArrow.gameObject.SetActive(false);
 		UIManager.Instance.rightArrow.gameObject.SetActive(false);
-		if (this.currentSlot >= 0 && this.currentSlot < this.slots.Length - 1)
+		if (currentSlot >= 0 && currentSlot < slots.Length - 1)
 		{
-			bool flag = false;
-			for (int i = this.currentSlot + 1; i < this.slots.Length; i++)
+			bool hasItemRight = false;
+			for (int i = currentSlot + 1; i < slots.Length; i++)
 			{
-				if (this.slots[i].containsItem)
+				if (slots[i].containsItem)
 				{
-					flag = true;
+					hasItemRight = true;
 				}
 			}
-			if (flag)
+			if (hasItemRight)
 			{
-				UIManager.Instance.RightArrowPressed += new Action(this.InventoryRight);
+				UIManager.Instance.RightArrowPressed += InventoryRight;
 				UIManager.Instance.rightArrow.gameObject.SetActive(true);
 			}
 		}
-		if (this.currentSlot >= 1 && this.currentSlot < this.slots.Length)
+		if (currentSlot >= 1 && currentSlot < slots.Length)
 		{
-			bool flag2 = false;
-			for (int j = this.currentSlot - 1; j >= 0; j--)
+			bool hasItemLeft = false;
+			for (int j = currentSlot - 1; j >= 0; j--)
 			{
-				if (this.slots[j].containsItem)
+				if (slots[j].containsItem)
 				{
-					flag2 = true;
+					hasItemLeft = true;
 				}
 			}
-			if (flag2)
+			if (hasItemLeft)
 			{
-				UIManager.Instance.LeftArrowPressed += new Action(this.InventoryLeft);
+				UIManager.Instance.LeftArrowPressed += InventoryLeft;
 				UIManager.Instance.leftArrow.gameObject.SetActive(true);
 			}
 		}
@@ -201,22 +201,21 @@ public class Inventory : MonoBehaviour
 		t.transform.localPosition = end;
 		if (destroy)
 		{
-			UnityEngine.Object.Destroy(t.gameObject);
+			Destroy(t.gameObject);
 		}
-		yield break;
 	}
 
 	private void SelectSlot(int slot, int dir)
 	{
-		Inventory.InventorySlot inventorySlot = this.slots[slot];
+		InventorySlot inventorySlot = slots[slot];
 		if (!inventorySlot.containsItem)
 		{
 			return;
 		}
-		this.usingItemID = string.Empty;
-		if (this.usingItemObject != null)
+		usingItemID = string.Empty;
+		if (usingItemObject != null)
 		{
-			UnityEngine.Object.Destroy(this.usingItemObject.gameObject);
+			Destroy(usingItemObject.gameObject);
 		}
 		GameObject prefab = ItemDatabase.Instance.GetData(inventorySlot.itemID).prefab;
 		if (prefab == null)
@@ -224,67 +223,66 @@ public class Inventory : MonoBehaviour
 			Debug.LogError("This item does not have a prefab in Resources/InventoryPrefabs!");
 			return;
 		}
-		this.currentSlot = slot;
-		this.usingItemID = inventorySlot.itemID;
-		this.usingItemObject = UnityEngine.Object.Instantiate<GameObject>(prefab).GetComponent<InteractablePickup>();
+		currentSlot = slot;
+		usingItemID = inventorySlot.itemID;
+		usingItemObject = Instantiate(prefab).GetComponent<InteractablePickup>();
 		if (prefab.GetComponent<ItemPlaced>())
 		{
 			UIManager.Instance.placeButton.gameObject.SetActive(true);
 		}
 		if (dir == 0)
 		{
-			this.usingItemObject.transform.position = this.mainCamera.transform.position + this.mainCamera.transform.forward * this.usingItemObject.DistanceFromScreen;
+			usingItemObject.transform.position = mainCamera.transform.position + mainCamera.transform.forward * usingItemObject.DistanceFromScreen;
 		}
-		this.usingItemObject.Activate();
+		usingItemObject.Activate();
 		Debug.Log(dir);
 		if (dir == 0)
 		{
-			this.usingItemObject.transform.localPosition = Vector3.forward * this.usingItemObject.DistanceFromScreen;
+			usingItemObject.transform.localPosition = Vector3.forward * usingItemObject.DistanceFromScreen;
 		}
 		else if (dir > 0)
 		{
-			base.StartCoroutine(this.LerpAndDestroy(this.usingItemObject.transform, Vector3.right + Vector3.forward * this.usingItemObject.DistanceFromScreen, Vector3.zero + Vector3.forward * this.usingItemObject.DistanceFromScreen, 0.5f, false));
+			StartCoroutine(LerpAndDestroy(usingItemObject.transform, Vector3.right + Vector3.forward * usingItemObject.DistanceFromScreen, Vector3.zero + Vector3.forward * usingItemObject.DistanceFromScreen, 0.5f));
 		}
 		else
 		{
-			base.StartCoroutine(this.LerpAndDestroy(this.usingItemObject.transform, Vector3.left + Vector3.forward * this.usingItemObject.DistanceFromScreen, Vector3.zero + Vector3.forward * this.usingItemObject.DistanceFromScreen, 0.5f, false));
+			StartCoroutine(LerpAndDestroy(usingItemObject.transform, Vector3.left + Vector3.forward * usingItemObject.DistanceFromScreen, Vector3.zero + Vector3.forward * usingItemObject.DistanceFromScreen, 0.5f));
 		}
-		this.usingItemObject.OnDropped += new Action<InteractablePickup>(this.SelectedItemDropped);
-		this.RemoveFromInventory(inventorySlot.itemID);
-		this.HandleEvents();
-		UIManager.Instance.inventoryReticle.transform.GetChild(1).GetComponent<Text>().text = this.usingItemObject.ID;
+		usingItemObject.OnDropped += SelectedItemDropped;
+		RemoveFromInventory(inventorySlot.itemID);
+		HandleEvents();
+		UIManager.Instance.inventoryReticle.transform.GetChild(1).GetComponent<Text>().text = usingItemObject.ID;
 	}
 
 	private void SelectedItemDropped(InteractablePickup pickup)
 	{
-		this.usingItemObject.OnDropped -= new Action<InteractablePickup>(this.SelectedItemDropped);
-		this.usingItemObject = null;
-		this.usingItemID = string.Empty;
-		this.InventoryRight();
-		if (this.usingItemObject == null)
+		usingItemObject.OnDropped -= SelectedItemDropped;
+		usingItemObject = null;
+		usingItemID = string.Empty;
+		InventoryRight();
+		if (usingItemObject == null)
 		{
-			this.ToggleInventory();
+			ToggleInventory();
 		}
 	}
 
 	private void SelectItemPlaced()
 	{
 		UIManager.Instance.placeButton.gameObject.SetActive(false);
-		this.OnInventoryItemPlaced(this.usingItemObject.GetComponent<ItemPlaced>());
+		OnInventoryItemPlaced(usingItemObject.GetComponent<ItemPlaced>());
 	}
 
 	public bool HasItem(string id)
 	{
-		bool result = this.slots.Where((Inventory.InventorySlot x) => x.itemID == id).ToArray<Inventory.InventorySlot>().Length > 0;
-		return result;
+		return slots.Where(x => x.itemID == id).ToArray().Length > 0;
 	}
 
 	private void SelectItem(string id)
 	{
-		this.usingItemID = id;
-		if (this.usingItemObject != null)
+		usingItemID = id;
+		if (usingItemObject != null)
 		{
-			this.usingItemObject.Drop();
+			usingItemObject.Drop();
 		}
 		GameObject prefab = ItemDatabase.Instance.GetData(id).prefab;
 		if (prefab == null)
@@ -292,81 +290,79 @@ public class Inventory : MonoBehaviour
 			Debug.LogError("This item does not have a prefab in Resources/InventoryPrefabs!");
 			return;
 		}
-		this.usingItemObject = UnityEngine.Object.Instantiate<GameObject>(prefab).GetComponent<InteractablePickup>();
-		this.usingItemObject.transform.position = this.mainCamera.transform.position + this.mainCamera.transform.forward * this.usingItemObject.DistanceFromScreen;
-		this.usingItemObject.Activate();
-		this.RemoveFromInventory(id);
+		usingItemObject = Instantiate(prefab).GetComponent<InteractablePickup>();
+		usingItemObject.transform.position = mainCamera.transform.position + mainCamera.transform.forward * usingItemObject.DistanceFromScreen;
+		usingItemObject.Activate();
+		RemoveFromInventory(id);
 	}
 
 	private void CreateInventory()
 	{
-		this.slots = new Inventory.InventorySlot[this.inventorySlotsAmount];
-		GameObject gameObject = this.uiParent.GetChild(0).gameObject;
-		this.emptySlotSprite = gameObject.GetComponent<Image>().sprite;
-		Inventory.InventorySlot inventorySlot = new Inventory.InventorySlot(gameObject.GetComponent<Image>(), gameObject.GetComponent<EasyTween>());
-		gameObject.name = "0";
-		this.slots[0] = inventorySlot;
-		for (int i = 1; i < this.inventorySlotsAmount; i++)
+		slots = new InventorySlot[inventorySlotsAmount];
+		GameObject firstSlot = uiParent.GetChild(0).gameObject;
+		emptySlotSprite = firstSlot.GetComponent<Image>().sprite;
+		firstSlot.name = "0";
+		slots[0] = new InventorySlot(firstSlot.GetComponent<Image>(), firstSlot.GetComponent<EasyTween>());
+		for (int i = 1; i < inventorySlotsAmount; i++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject, this.uiParent);
-			gameObject2.name = i.ToString();
-			Inventory.InventorySlot inventorySlot2 = new Inventory.InventorySlot(gameObject2.GetComponent<Image>(), gameObject2.GetComponent<EasyTween>());
-			this.slots[i] = inventorySlot2;
+			GameObject slotObject = Instantiate(firstSlot, uiParent);
+			slotObject.name = i.ToString();
+			slots[i] = new InventorySlot(slotObject.GetComponent<Image>(), slotObject.GetComponent<EasyTween>());
 		}
-		this.uiParent.gameObject.SetActive(true);
+		uiParent.gameObject.SetActive(true);
 	}
 
 	public void ToggleInventory()
 	{
-		if (this.coRunning)
+		if (coRunning)
 		{
 			return;
 		}
-		this.inventoryOpen = !this.inventoryOpen;
-		if (this.inventoryOpen)
+		inventoryOpen = !inventoryOpen;
+		if (inventoryOpen)
 		{
-			UIManager.Instance.RightArrowPressed += new Action(this.InventoryRight);
-			UIManager.Instance.LeftArrowPressed += new Action(this.InventoryLeft);
+			UIManager.Instance.RightArrowPressed += InventoryRight;
+			UIManager.Instance.LeftArrowPressed += InventoryLeft;
 			UIManager.Instance.leftArrow.gameObject.SetActive(true);
 			UIManager.Instance.rightArrow.gameObject.SetActive(true);
-			UIManager.Instance.PlaceButtonPressed += new Action(this.SelectItemPlaced);
+			UIManager.Instance.PlaceButtonPressed += SelectItemPlaced;
 		}
 		else
 		{
-			UIManager.Instance.RightArrowPressed -= new Action(this.InventoryRight);
-			UIManager.Instance.LeftArrowPressed -= new Action(this.InventoryLeft);
+			UIManager.Instance.RightArrowPressed -= InventoryRight;
+			UIManager.Instance.LeftArrowPressed -= InventoryLeft;
 			UIManager.Instance.leftArrow.gameObject.SetActive(false);
 			UIManager.Instance.rightArrow.gameObject.SetActive(false);
-			UIManager.Instance.PlaceButtonPressed -= new Action(this.SelectItemPlaced);
+			UIManager.Instance.PlaceButtonPressed -= SelectItemPlaced;
 		}
-		this.usingItemImage.gameObject.SetActive(false);
-		if (this.usingItemObject != null)
+		usingItemImage.gameObject.SetActive(false);
+		if (usingItemObject != null)
 		{
-			this.PickupItem(this.usingItemID);
-			UnityEngine.Object.Destroy(this.usingItemObject.gameObject);
+			PickupItem(usingItemID);
+			Destroy(usingItemObject.gameObject);
 		}
-		this.usingItemObject = null;
-		this.usingItemID = string.Empty;
-		UIManager.Instance.inventoryReticle.gameObject.SetActive(this.inventoryOpen);
-		if (this.inventoryOpen)
+		usingItemObject = null;
+		usingItemID = string.Empty;
+		UIManager.Instance.inventoryReticle.gameObject.SetActive(inventoryOpen);
+		if (inventoryOpen)
 		{
-			this.Create3DInventory();
+			Create3DInventory();
 			return;
 		}
-		UIManager.Instance.inventoryButton.gameObject.SetActive(this.slots.Where((Inventory.InventorySlot x) => x.containsItem).ToArray<Inventory.InventorySlot>().Length > 0);
+		UIManager.Instance.inventoryButton.gameObject.SetActive(slots.Where(x => x.containsItem).ToArray().Length > 0);
 		UIManager.Instance.dropButton.gameObject.SetActive(false);
 	}
 
 	public void PickupItem(string spriteName)
 	{
-		for (int i = 0; i < this.slots.Length; i++)
+		for (int i = 0; i < slots.Length; i++)
 		{
-			Inventory.InventorySlot inventorySlot = this.slots[i];
+			InventorySlot inventorySlot = slots[i];
 			if (!inventorySlot.containsItem)
 			{
 				inventorySlot.containsItem = true;
 				inventorySlot.itemID = spriteName;
-				this.inventoryHasItem = true;
+				inventoryHasItem = true;
 				return;
 			}
 		}
@@ -375,51 +371,50 @@ public class Inventory : MonoBehaviour
 
 	private void RemoveFromInventory(string id)
 	{
-		Inventory.InventorySlot[] array = this.slots.Where((Inventory.InventorySlot x) => x.itemID == id).ToArray<Inventory.InventorySlot>();
-		for (int i = 0; i < array.Length; i++)
+		InventorySlot[] matchingSlots = slots.Where(x => x.itemID == id).ToArray();
+		for (int i = 0; i < matchingSlots.Length; i++)
 		{
-			Inventory.InventorySlot inventorySlot = array[i];
+			InventorySlot inventorySlot = matchingSlots[i];
 			inventorySlot.itemID = string.Empty;
 			inventorySlot.containsItem = false;
 		}
-		this.inventoryHasItem = (this.slots.Where((Inventory.InventorySlot x) => x.containsItem).ToArray<Inventory.InventorySlot>().Length > 0);
-		if (!this.InventoryOpen)
+		inventoryHasItem = slots.Where(x => x.containsItem).ToArray().Length > 0;
+		if (!InventoryOpen)
 		{
-			UIManager.Instance.inventoryButton.gameObject.SetActive(this.slots.Where((Inventory.InventorySlot x) => x.containsItem).ToArray<Inventory.InventorySlot>().Length > 0);
+			UIManager.Instance.inventoryButton.gameObject.SetActive(slots.Where(x => x.containsItem).ToArray().Length > 0);
 		}
 	}
 
 	public void OnInventoryPanelPressed(Image image)
 	{
-		Inventory.InventorySlot inventorySlot = this.slots[int.Parse(image.name)];
-		if (this.InventoryItemPressed != null && inventorySlot.containsItem)
+		InventorySlot inventorySlot = slots[int.Parse(image.name)];
+		if (InventoryItemPressed != null && inventorySlot.containsItem)
 		{
-			this.InventoryItemPressed(image.sprite.name);
+			InventoryItemPressed(image.sprite.name);
 		}
 	}
 
 	private IEnumerator InventoryAnimation()
 	{
-		this.coRunning = true;
-		foreach (Inventory.InventorySlot inventorySlot in this.slots)
+		coRunning = true;
+		foreach (InventorySlot inventorySlot in slots)
 		{
 			inventorySlot.tween.gameObject.SetActive(true);
 		}
 		yield return null;
-		if (this.inventoryOpen)
+		if (inventoryOpen)
 		{
-			foreach (Inventory.InventorySlot inventorySlot2 in this.slots)
+			foreach (InventorySlot inventorySlot in slots)
 			{
-				inventorySlot2.tween.SetAnimationPosition(inventorySlot2.tween.rectTransform.anchoredPosition - new Vector2(50f, 0f), inventorySlot2.tween.rectTransform.anchoredPosition + new Vector2(50f, 0f));
+				inventorySlot.tween.SetAnimationPosition(inventorySlot.tween.rectTransform.anchoredPosition - new Vector2(50f, 0f), inventorySlot.tween.rectTransform.anchoredPosition + new Vector2(50f, 0f));
 			}
 		}
-		foreach (Inventory.InventorySlot inventorySlot3 in this.slots)
+		foreach (InventorySlot inventorySlot in slots)
 		{
-			inventorySlot3.tween.OpenCloseObjectAnimation();
+			inventorySlot.tween.OpenCloseObjectAnimation();
 			yield return new WaitForSeconds(0.1f);
 		}
-		this.coRunning = false;
-		yield break;
+		coRunning = false;
 	}
 
 	[SerializeField]
@@ -443,7 +438,7 @@ public class Inventory : MonoBehaviour
 
 	private int currentSlot;
 
-	public Inventory.InventorySlot[] slots;
+	public InventorySlot[] slots;
 
 	private bool inventoryOpen;
 
@@ -482,7 +477,7 @@ public class Inventory : MonoBehaviour
 			{
 				return;
 			}
-			this.slots = obj.slots;
+			slots = obj.slots;
 		}
 
 		public void RestoreState(Inventory obj)
@@ -495,19 +490,19 @@ public class Inventory : MonoBehaviour
 			int i = 0;
 			while (i < Inventory.Instance.inventorySlotsAmount)
 			{
-				if (this.slots[i].containsItem)
+				if (slots[i].containsItem)
 				{
-					Inventory.Instance.PickupItem(this.slots[i].itemID);
+					Inventory.Instance.PickupItem(slots[i].itemID);
 				}
-				if (InteractablePickup.pickupItems.ContainsKey(this.slots[i].itemID))
+				if (InteractablePickup.pickupItems.ContainsKey(slots[i].itemID))
 				{
-					UnityEngine.Object.Destroy(InteractablePickup.pickupItems[this.slots[i].itemID].gameObject);
+					Destroy(InteractablePickup.pickupItems[slots[i].itemID].gameObject);
 				}
 				i++;
 			}
 		}
 
 		[JsonProperty]
-		private Inventory.InventorySlot[] slots;
+		private InventorySlot[] slots;
 	}
 }
