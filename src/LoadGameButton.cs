@@ -5,20 +5,20 @@ public class LoadGameButton : MonoBehaviour
 {
 	private void Start()
 	{
-		this.button = base.GetComponent<Button>();
-		this.image = base.GetComponent<Image>();
+		button = GetComponent<Button>();
+		image = GetComponent<Image>();
 	}
 
 	private void Update()
 	{
 		if (SaveManager.Instance.HasSaveFile)
 		{
-			this.button.enabled = true;
-			this.grayText.color = Color.white;
+			button.enabled = true;
+			grayText.color = Color.white;
 			return;
 		}
-		this.button.enabled = false;
-		this.grayText.color = Color.gray;
+		button.enabled = false;
+		grayText.color = Color.gray;
 	}
 
 	private Button button;

@@ -5,45 +5,45 @@ public class PlateScript : MonoBehaviour
 {
 	private void Start()
 	{
-		this.Texts = base.GetComponentsInChildren<Text>();
-		this.Images = base.GetComponentsInChildren<Image>();
+		Texts = GetComponentsInChildren<Text>();
+		Images = GetComponentsInChildren<Image>();
 	}
 
 	private void Update()
 	{
-		if (this.toggle && !this.isActive)
+		if (toggle && !isActive)
 		{
-			foreach (Transform child in base.transform)
+			foreach (Transform child in transform)
 			{
-				foreach (Text text in this.Texts)
+				foreach (Text text in Texts)
 				{
-					this.anim = text.GetComponent<Animator>();
-					this.anim.SetTrigger("DoFade");
+					anim = text.GetComponent<Animator>();
+					anim.SetTrigger("DoFade");
 				}
-				foreach (Image image in this.Images)
+				foreach (Image image in Images)
 				{
-					this.anim = image.GetComponent<Animator>();
-					this.anim.SetTrigger("DoFade");
+					anim = image.GetComponent<Animator>();
+					anim.SetTrigger("DoFade");
 				}
 			}
-			this.isActive = true;
+			isActive = true;
 		}
-		if (!this.toggle && this.isActive)
+		if (!toggle && isActive)
 		{
-			foreach (Transform child in base.transform)
+			foreach (Transform child in transform)
 			{
-				foreach (Text text in this.Texts)
+				foreach (Text text in Texts)
 				{
-					this.anim = text.GetComponent<Animator>();
-					this.anim.SetTrigger("DoFade");
+					anim = text.GetComponent<Animator>();
+					anim.SetTrigger("DoFade");
 				}
-				foreach (Image image in this.Images)
+				foreach (Image image in Images)
 				{
-					this.anim = image.GetComponent<Animator>();
-					this.anim.SetTrigger("DoFade");
+					anim = image.GetComponent<Animator>();
+					anim.SetTrigger("DoFade");
 				}
 			}
-			this.isActive = false;
+			isActive = false;
 		}
 	}
 
@@ -51,9 +51,9 @@ public class PlateScript : MonoBehaviour
 
 	public bool isActive;
 
-	public UnityEngine.Component[] Texts;
+	public Component[] Texts;
 
-	public UnityEngine.Component[] Images;
+	public Component[] Images;
 
 	private Animator anim;
 }

@@ -11,20 +11,20 @@ public class TakePicturesUI : MonoBehaviour
 	private void Awake()
 	{
 		TakePicturesUI.Instance = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void ToggleUI()
 	{
-		base.gameObject.SetActive(!base.gameObject.activeInHierarchy);
+		gameObject.SetActive(!gameObject.activeInHierarchy);
 	}
 
 	public void TakePicture()
 	{
-		base.StartCoroutine(this._Flash());
-		if (this.PictureTaken != null)
+		StartCoroutine(_Flash());
+		if (PictureTaken != null)
 		{
-			this.PictureTaken();
+			PictureTaken();
 		}
 	}
 
@@ -32,11 +32,10 @@ public class TakePicturesUI : MonoBehaviour
 	{
 		for (float p = 0f; p < 1f; p += Time.deltaTime * 2f)
 		{
-			this.pictureFlash.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), p);
+			pictureFlash.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), p);
 			yield return null;
 		}
-		this.pictureFlash.color = new Color(1f, 1f, 1f, 0f);
-		yield break;
+		pictureFlash.color = new Color(1f, 1f, 1f, 0f);
 	}
 
 	public static TakePicturesUI Instance;

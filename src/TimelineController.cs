@@ -6,29 +6,29 @@ public class TimelineController : MonoBehaviour
 
 	public void Play()
 	{
-		this.playableDirector.Play();
+		playableDirector.Play();
 	}
 
 	public void Stop()
 	{
-		this.playableDirector.time = 0.009999999776482582;
-		this.playableDirector.Pause();
+		playableDirector.time = 0.01f;
+		playableDirector.Pause();
 	}
 
 	public void Toggle()
 	{
-		if (this.playableDirector.time <= 0.009999999776482582)
+		if (playableDirector.time <= 0.01f)
 		{
-			this.Play();
+			Play();
 			return;
 		}
-		this.Stop();
+		Stop();
 	}
 
 	private void Start()
 	{
-		this.playableDirector.time = 0.0;
-		this.playableDirector.Pause();
+		playableDirector.time = 0.0;
+		playableDirector.Pause();
 	}
 
 	public PlayableDirector playableDirector;

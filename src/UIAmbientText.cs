@@ -13,33 +13,33 @@ public class UIAmbientText : MonoBehaviour
 		this.body.text = body;
 	}
 
-	public void SetHoverMode(UIAmbientText.HoverMode mode)
+	public void SetHoverMode(HoverMode mode)
 	{
 		this.mode = mode;
 	}
 
 	public void UpdatePosition()
 	{
-		if (!this.target)
+		if (!target)
 		{
-			Debug.Log("UIAmbientText Target not set: " + this.m_targetIsSet);
+			Debug.Log("UIAmbientText Target not set: " + m_targetIsSet);
 			return;
 		}
-		switch (this.mode)
+		switch (mode)
 		{
-		case UIAmbientText.HoverMode.Right:
-			base.transform.position = Vector2.Lerp(base.transform.position, Camera.main.WorldToScreenPoint(this.target.position) + Vector3.right * this.heightOffset + Vector3.up * this.randomHeightOffset, Time.deltaTime * 10f);
+		case HoverMode.Right:
+			transform.position = Vector2.Lerp(transform.position, Camera.main.WorldToScreenPoint(target.position) + Vector3.right * heightOffset + Vector3.up * randomHeightOffset, Time.deltaTime * 10f);
 			break;
-		case UIAmbientText.HoverMode.Left:
-			base.transform.position = Vector2.Lerp(base.transform.position, Camera.main.WorldToScreenPoint(this.target.position) + Vector3.left * this.heightOffset + Vector3.up * this.randomHeightOffset, Time.deltaTime * 10f);
+		case HoverMode.Left:
+			transform.position = Vector2.Lerp(transform.position, Camera.main.WorldToScreenPoint(target.position) + Vector3.left * heightOffset + Vector3.up * randomHeightOffset, Time.deltaTime * 10f);
 			break;
 		}
-		Vector2 vector = Camera.main.WorldToScreenPoint(this.target.position);
-		Vector2 normalized = vector - (Vector2)base.transform.position;
-		float z = Vector2.Distance(this.line.transform.position, vector);
-		this.line.sizeDelta = new Vector2(z, this.line.sizeDelta.y);
-		float z2 = Mathf.Atan2(normalized.y, normalized.x) * 57.29578f + 180f;
-		this.line.transform.localRotation = Quaternion.Euler(0f, 0f, z2);
+		Vector2 targetScreenPosition = Camera.main.WorldToScreenPoint(target.position);
+		Vector2 toTarget = targetScreenPosition - (Vector2)transform.position;
+		float lineLength = Vector2.Distance(line.transform.position, targetScreenPosition);
+		line.sizeDelta = new Vector2(lineLength, line.sizeDelta.y);
+		float lineAngle = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg + 180f;
+		line.transform.localRotation = Quaternion.Euler(0f, 0f, lineAngle);
 	}
 
 	public void SetTarget(Transform target)
@@ -49,18 +49,18 @@ public class UIAmbientText : MonoBehaviour
 			Debug.Log("Set Target empty!!!!");
 			return;
 		}
-		this.m_targetIsSet = true;
+		m_targetIsSet = true;
 		this.target = target;
-		base.transform.position = Camera.main.WorldToScreenPoint(target.position) + Vector3.right * this.heightOffset + Vector3.up * this.randomHeightOffset;
+		transform.position = Camera.main.WorldToScreenPoint(target.position) + Vector3.right * heightOffset + Vector3.up * randomHeightOffset;
 	}
 
 	private void Awake()
 	{
-		foreach (Graphic graphic in this.graphicsToFade)
+		foreach (Graphic graphic in graphicsToFade)
 		{
 			graphic.color = new Color(1f, 1f, 1f, 0f);
 		}
-		this.randomHeightOffset = this.heightOffset;
+		randomHeightOffset = heightOffset;
 	}
 
 	private void Update()
@@ -69,43 +69,42 @@ public class UIAmbientText : MonoBehaviour
 
 	public void FadeIn(float time = 1f)
 	{
-		if (this.fadeRoutine != null)
+		if (fadeRoutine != null)
 		{
-			base.StopCoroutine(this.fadeRoutine);
+			StopCoroutine(fadeRoutine);
 		}
-		this.fadeRoutine = base.StartCoroutine(this._Fade(time, new Color(1f, 1f, 1f, 1f)));
+		fadeRoutine = StartCoroutine(_Fade(time, new Color(1f, 1f, 1f, 1f)));
 	}
 
 	public void FadeOut(float time = 1f, bool destroy = false)
 	{
-		if (this.fadeRoutine != null)
+		if (fadeRoutine != null)
 		{
-			base.StopCoroutine(this.fadeRoutine);
+			StopCoroutine(fadeRoutine);
 		}
-		this.fadeRoutine = base.StartCoroutine(this._Fade(time, new Color(1f, 1f, 1f, 0f)));
+		fadeRoutine = StartCoroutine(_Fade(time, new Color(1f, 1f, 1f, 0f)));
 		if (destroy)
 		{
-			UnityEngine.Object.Destroy(base.gameObject, time);
+			Destroy(gameObject, time);
 		}
 	}
 
 	private IEnumerator _Fade(float time, Color to)
 	{
-		Color from = this.graphicsToFade[0].color;
+		Color from = graphicsToFade[0].color;
 		for (float p = 0f; p < 1f; p += Time.deltaTime / time)
 		{
 			Color c = Color.Lerp(from, to, p);
-			foreach (Graphic graphic in this.graphicsToFade)
+			foreach (Graphic graphic in graphicsToFade)
 			{
 				graphic.color = c;
 			}
 			yield return null;
 		}
-		foreach (Graphic graphic2 in this.graphicsToFade)
+		foreach (Graphic graphic in graphicsToFade)
 		{
-			graphic2.color = to;
+			graphic.color = to;
 		}
-		yield break;
 	}
 
 	public float heightOffset;
@@ -124,7 +123,7 @@ public class UIAmbientText : MonoBehaviour
 
 	private Transform target;
 
-	public UIAmbientText.HoverMode mode;
+	public HoverMode mode;
 
 	private Coroutine fadeRoutine;
 

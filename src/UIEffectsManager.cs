@@ -12,40 +12,39 @@ public class UIEffectsManager : MonoBehaviour
 
 	public void ShowErrorScreen()
 	{
-		if (this.errorRoutine != null)
+		if (errorRoutine != null)
 		{
 			return;
 		}
-		this.errorRoutine = base.StartCoroutine(this._Flash(this.errorScreen, 0.2f, 999f));
+		errorRoutine = StartCoroutine(_Flash(errorScreen, 0.2f, 999f));
 	}
 
 	public void HideErrorScreen()
 	{
-		if (this.errorRoutine != null)
+		if (errorRoutine != null)
 		{
-			base.StopCoroutine(this.errorRoutine);
+			StopCoroutine(errorRoutine);
 		}
-		this.errorScreen.gameObject.SetActive(false);
-		this.errorRoutine = null;
+		errorScreen.gameObject.SetActive(false);
+		errorRoutine = null;
 	}
 
 	public Coroutine Flash(RectTransform g, float interval, float duration)
 	{
-		return base.StartCoroutine(this._Flash(g, interval, duration));
+		return StartCoroutine(_Flash(g, interval, duration));
 	}
 
 	private IEnumerator _Flash(RectTransform g, float interval, float duration)
 	{
-		float f = 0f;
-		while (f < duration)
+		float elapsed = 0f;
+		while (elapsed < duration)
 		{
 			g.gameObject.SetActive(false);
 			yield return new WaitForSecondsRealtime(interval / 2f);
 			g.gameObject.SetActive(true);
 			yield return new WaitForSecondsRealtime(interval / 2f);
-			f += interval;
+			elapsed += interval;
 		}
-		yield break;
 	}
 
 	public static UIEffectsManager Instance;
