@@ -19,15 +19,15 @@ public class CountdownTest : MonoBehaviour
             StartCoroutine(StartCD(m_CountdownVal));
         }
     }
-    IEnumerator StartCD(float temp)
+    IEnumerator StartCD(float countdown)
     {
         m_StartCountDown = false;
 
-        while (temp > 0.0f)
+        while (countdown > 0.0f)
         {
-            temp -= Time.deltaTime;
+            countdown -= Time.deltaTime;
             yield return new WaitForSeconds(0.0f);
         }
-        Debug.Log("Time up " + temp);
+        Debug.Log("Time up " + countdown);
     }
 }

@@ -45,18 +45,18 @@ public class CreateAnimFromCSV : MonoBehaviour
 
         for (int i = 0; i < lines.Length-1; i++)
         {
-            string[] temp = ReadLine(lines[i], 0);
-            PositionX.Add(float.Parse(temp[1]));
-            PositionY.Add(float.Parse(temp[2]));
-            PositionZ.Add(float.Parse(temp[3]));
+            string[] fields = ReadLine(lines[i], 0);
+            PositionX.Add(float.Parse(fields[1]));
+            PositionY.Add(float.Parse(fields[2]));
+            PositionZ.Add(float.Parse(fields[3]));
 
-            RotationX.Add(float.Parse(temp[4]));
-            RotationY.Add(float.Parse(temp[5]));
-            RotationZ.Add(float.Parse(temp[6]));
-            RotationW.Add(float.Parse(temp[7]));
+            RotationX.Add(float.Parse(fields[4]));
+            RotationY.Add(float.Parse(fields[5]));
+            RotationZ.Add(float.Parse(fields[6]));
+            RotationW.Add(float.Parse(fields[7]));
 
-            m_times.Add(float.Parse(temp[8]));
-            goName = temp[0];
+            m_times.Add(float.Parse(fields[8]));
+            goName = fields[0];
         }
         CreateClip();
     }

@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
 
     public void StartGame(bool newGame)
     {
-        Debug.Log(string.Concat("Reboot" + ": ", PlayerPrefs.GetInt("Reboot", 0)));
+        Debug.Log("Reboot: " + PlayerPrefs.GetInt("Reboot", 0));
         if (m_googleWorkaroundPopUp)
         {
             if (PlayerPrefs.GetInt("Reboot", 0) == 0 && Application.platform == RuntimePlatform.Android)

@@ -144,14 +144,14 @@ public class GuardCharacter : MonoBehaviour
         }
     }
 
-    IEnumerator StartCD(float temp)
+    IEnumerator StartCD(float countdown)
     {
-        while (temp > 0.0f)
+        while (countdown > 0.0f)
         {
-            temp -= Time.deltaTime;
+            countdown -= Time.deltaTime;
             yield return new WaitForSeconds(0.0f);
         }
-        Debug.Log("Time up " + temp);
+        Debug.Log("Time up " + countdown);
     }
     void CoolDown()
     {

@@ -17,7 +17,7 @@ public class OverridePosition : MonoBehaviour {
     /// </summary>
     void Awake()
     {
-        float currentAspectRatio = (float)Screen.width / (float)Screen.height;
+        float currentAspectRatio = (float)Screen.width / Screen.height;
         const float ipadAspectRatio = 4.0f / 3.0f;
         const float iphoneXAspectRatio = 16.0f / 9.0f;
 

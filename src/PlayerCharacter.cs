@@ -82,7 +82,7 @@ public class PlayerCharacter : MonoBehaviour
 
         if (m_SpeedTimer < 0)
         {
-            m_SpeedAverage = m_SpeedAverage / (float)m_SpeedCounter; // Calculate speed average
+            m_SpeedAverage = m_SpeedAverage / m_SpeedCounter; // Calculate speed average
             m_SpeedAverage = Mathf.Round(m_SpeedAverage * 100f) / 100f; // Round off decimal places
             m_Speed = m_SpeedAverage; // Assign camera speed as average speed over 0.5 sec
             m_SpeedTimer = 0.5f; // Reset timer

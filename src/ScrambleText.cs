@@ -65,7 +65,7 @@ public sealed class ScrambleText : MonoBehaviour {
         }
         // The per-letter interval is the total time split over the letters: 2 s over 10 letters is
         // 0.2 s each.
-        coroutine = StartCoroutine(ScrambleActivateRoutine(text, scrambleInterval, scrambleTime / (float)text.Length));
+        coroutine = StartCoroutine(ScrambleActivateRoutine(text, scrambleInterval, scrambleTime / text.Length));
     }
 
 	public void Deactivate(string text)
@@ -83,7 +83,7 @@ public sealed class ScrambleText : MonoBehaviour {
         {
             StopCoroutine(coroutine);
         }
-        coroutine = StartCoroutine(ScrambleDeactivateRoutine(text, scrambleInterval, scrambleTime / (float)text.Length));
+        coroutine = StartCoroutine(ScrambleDeactivateRoutine(text, scrambleInterval, scrambleTime / text.Length));
     }
 
     private IEnumerator ScrambleActivateRoutine(string str, float scrambleInterval, float addLetterInterval)
@@ -109,7 +109,7 @@ public sealed class ScrambleText : MonoBehaviour {
                 {
                     // The integer Range excludes its maximum, so character codes run from 33 to
                     // 121.
-                    chars[i] = (char)Random.Range((int)33, (int)122);
+                    chars[i] = (char)Random.Range(33, 122);
                 }
                 this.text.text = new string(chars);
             }

@@ -125,11 +125,11 @@ public class StateSearch : NPCBaseFSM
 
         
 
-        GameObject temp = NPC.GetComponent<NPCNavPoints>().NewWayPointPrefab();
+        GameObject wayPointPrefab = NPC.GetComponent<NPCNavPoints>().NewWayPointPrefab();
 
         if (showPoints)
         {
-            GameObject go = Instantiate(temp, new Vector3(randDirection.x, player.transform.position.y, randDirection.z), Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(wayPointPrefab, new Vector3(randDirection.x, player.transform.position.y, randDirection.z), Quaternion.identity);
             go.tag = "Clone";
         }
 
