@@ -37,36 +37,36 @@ public class AwarenessIndicator : MonoBehaviour
 
     private void IndicateAwareness()
     {
-        Color InitialColor = new Color(1, 0, 0, 1);
-        Color Cautious = new Color(1, 1, 0, 1);
-        Color Alarmed = new Color(1, 1, 1, 1);
-        Color NoColor = new Color(0, 0, 0, 1);
-        Color Unconscious = new Color(0, 0, 1, 1);
+        Color red = new Color(1, 0, 0, 1);
+        Color yellow = new Color(1, 1, 0, 1);
+        Color white = new Color(1, 1, 1, 1);
+        Color black = new Color(0, 0, 0, 1);
+        Color blue = new Color(0, 0, 1, 1);
 
 
         if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Calm)
         {
 
-            m_MyLight.color = Alarmed;
-            m_Material.SetColor("_Emission", Alarmed);
+            m_MyLight.color = white;
+            m_Material.SetColor("_Emission", white);
         }
         else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Cautious)
         {
 
-            m_MyLight.color = Color.Lerp(Alarmed, Cautious, Mathf.PingPong(Time.time, 2));
-            m_Material.SetColor("_Emission", Color.Lerp(NoColor, Cautious, Mathf.PingPong(Time.time, 2)));
+            m_MyLight.color = Color.Lerp(white, yellow, Mathf.PingPong(Time.time, 2));
+            m_Material.SetColor("_Emission", Color.Lerp(black, yellow, Mathf.PingPong(Time.time, 2)));
 
         }
         else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.Alarmed)
         {
-            m_MyLight.color = Color.Lerp(InitialColor, Alarmed, Mathf.PingPong(Time.time, 1));
-            m_Material.SetColor("_Emission", Color.Lerp(InitialColor, NoColor, Mathf.PingPong(Time.time, 1)));
+            m_MyLight.color = Color.Lerp(red, white, Mathf.PingPong(Time.time, 1));
+            m_Material.SetColor("_Emission", Color.Lerp(red, black, Mathf.PingPong(Time.time, 1)));
 
         }
         else if (m_GuardCharacter.m_ActiveAwarenessLevel == GuardCharacter.AwarenessLevel.KnockedOut)
         {
-            m_MyLight.color = Color.Lerp(Unconscious, Alarmed, Mathf.PingPong(Time.time, 1));
-            m_Material.SetColor("_Emission", Color.Lerp(Unconscious, NoColor, Mathf.PingPong(Time.time, 1)));
+            m_MyLight.color = Color.Lerp(blue, white, Mathf.PingPong(Time.time, 1));
+            m_Material.SetColor("_Emission", Color.Lerp(blue, black, Mathf.PingPong(Time.time, 1)));
 
         }
     }

@@ -21,9 +21,9 @@ public class CaptureScreenshot : MonoBehaviour
 
     private string getPath()
     {
-        var date1 = DateTime.Now.ToString("yyyyMMdd");
-        var date2 = DateTime.Now.ToString("HHmmss");
+        var date = DateTime.Now.ToString("yyyyMMdd");
+        var time = DateTime.Now.ToString("HHmmss");
         
-        return Application.persistentDataPath + "/Screenshot" +  gameObject.name + " " + date1+date2 + ".png";
+        return Application.persistentDataPath + "/Screenshot" +  gameObject.name + " " + date+time + ".png";
     }
 }

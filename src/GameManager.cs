@@ -201,9 +201,9 @@ public class GameManager : MonoBehaviour
     {
     }
 
-    private void SceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (arg0.name == "SceneLoader") return; //the loading screen comes before the saved scene
+        if (scene.name == "SceneLoader") return; //the loading screen comes before the saved scene
         LoadGame();
         SceneManager.sceneLoaded -= SceneLoaded;
     }

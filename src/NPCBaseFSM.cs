@@ -156,13 +156,13 @@ public class NPCBaseFSM : StateMachineBehaviour
     }
     protected bool CheckForUnconscious()
     {
-        foreach (NPCAI allinUse in NPCManager.m_KnockedOutNPCs)
+        foreach (NPCAI knockedOutNPC in NPCManager.m_KnockedOutNPCs)
         {
 
             RaycastHit hit;
 
-            Vector3 direction = allinUse.transform.position - eyes.position;
-            float angle = 180 - Vector3.Angle(eyes.forward, eyes.position - allinUse.transform.position);
+            Vector3 direction = knockedOutNPC.transform.position - eyes.position;
+            float angle = 180 - Vector3.Angle(eyes.forward, eyes.position - knockedOutNPC.transform.position);
 
             Debug.DrawRay(eyes.position, direction, Color.yellow);
 
@@ -198,15 +198,15 @@ public class NPCBaseFSM : StateMachineBehaviour
 
     protected bool CheckForItem()
     {
-        foreach (ItemPlaced allinUse in NPCManager.m_itemPlaced)
+        foreach (ItemPlaced placedItem in NPCManager.m_itemPlaced)
         {
 
             RaycastHit hit;
 
-            Vector3 direction = allinUse.transform.position - eyes.position;
-            float angle = 180 - Vector3.Angle(eyes.forward, eyes.position - allinUse.transform.position);
+            Vector3 direction = placedItem.transform.position - eyes.position;
+            float angle = 180 - Vector3.Angle(eyes.forward, eyes.position - placedItem.transform.position);
 
-            if (Vector3.Distance(allinUse.transform.position, eyes.position) > 3)
+            if (Vector3.Distance(placedItem.transform.position, eyes.position) > 3)
             {
                 Debug.DrawRay(eyes.position, direction, Color.gray);
                 continue;

@@ -78,9 +78,9 @@ public class PlayerController : MonoBehaviour
 
 
     private float lastSpeed;
-    private float avgCounter;
+    private float distanceSum;
     private float lastSecondDistance;
-    private float nextSecondAverage;
+    private float nextAverageTime;
 
     /// <summary>
     /// The typical height, in meters, of the player head.
@@ -344,13 +344,13 @@ public class PlayerController : MonoBehaviour
     {
         lastSpeed = Mathf.Abs((transform.position - lastPosition).sqrMagnitude);
 
-        avgCounter += lastSpeed;
+        distanceSum += lastSpeed;
 
-        if (Time.time > nextSecondAverage)
+        if (Time.time > nextAverageTime)
         {
-            nextSecondAverage = Time.time + 0.25f;
-            lastSecondDistance = avgCounter;
-            avgCounter = 0;
+            nextAverageTime = Time.time + 0.25f;
+            lastSecondDistance = distanceSum;
+            distanceSum = 0;
         }
     }
 
@@ -471,9 +471,9 @@ public class PlayerController : MonoBehaviour
         var ray = mainCamera.ScreenPointToRay(InputPosition());
 
         var playerCollisionMask = 1 << LayerMask.NameToLayer("PlayerCollision");
-        int screenSpace = 1 << 13;
+        int interactableItemMask = 1 << 13;
         int anonLightingMask = 1 << LayerMask.NameToLayer("AnonLighting");
-        int finalMask = ~(screenSpace | playerCollisionMask | 1<<18 | anonLightingMask);
+        int finalMask = ~(interactableItemMask | playerCollisionMask | 1<<18 | anonLightingMask);
 
         var rayHit = Physics.Raycast(ray, out var hit, float.PositiveInfinity, finalMask);
         var distanceToHighlightCollider = !rayHit ? float.PositiveInfinity : Vector3.Distance(transform.position, hit.point);

@@ -58,9 +58,9 @@ public class ShaderSwitcher : MonoBehaviour
     void OnDestroy()
     {
         // Only materials recorded in the dictionary are restored.
-        foreach (var mat in m_oldShader)
+        foreach (var entry in m_oldShader)
         {
-            mat.Key.shader = mat.Value;
+            entry.Key.shader = entry.Value;
         }
     }
 

@@ -14,10 +14,10 @@ public class ShadowCollider : MonoBehaviour, ICollider
 
     private bool playerInside;
     private Vector3 center;
-    private float bounds_center;
+    private float boundsDistance;
 
-    private float threshold_center;
-    private float player_center;
+    private float thresholdDistance;
+    private float playerDistance;
 
     [SerializeField]
     private Player player;
@@ -31,7 +31,7 @@ public class ShadowCollider : MonoBehaviour, ICollider
 
         center = GetComponent<BoxCollider>().bounds.center;
         center = new Vector3(center.x, player.transform.position.y, center.z); // vertical scale should not influence this calculation
-        bounds_center = Vector3.Distance(GetComponent<BoxCollider>().bounds.max, center);
+        boundsDistance = Vector3.Distance(GetComponent<BoxCollider>().bounds.max, center);
     }
 
     // Update is called once per frame
@@ -39,9 +39,9 @@ public class ShadowCollider : MonoBehaviour, ICollider
     {
         if (playerInside)
         {
-            player_center = Vector3.Distance(player.transform.position, center);
+            playerDistance = Vector3.Distance(player.transform.position, center);
 
-            if (player_center < shadowThreshold)
+            if (playerDistance < shadowThreshold)
             {
                 player.Hidden = true;
                 player.visibilityCoefficient = 0f;
@@ -49,9 +49,9 @@ public class ShadowCollider : MonoBehaviour, ICollider
             else
             {
                 player.Hidden = false;
-                threshold_center = shadowThreshold;
-                player_center = Vector3.Distance(player.transform.position, center);
-                player.visibilityCoefficient = Mathf.Abs(player_center - threshold_center) / (bounds_center - threshold_center);
+                thresholdDistance = shadowThreshold;
+                playerDistance = Vector3.Distance(player.transform.position, center);
+                player.visibilityCoefficient = Mathf.Abs(playerDistance - thresholdDistance) / (boundsDistance - thresholdDistance);
             }
         }
     }

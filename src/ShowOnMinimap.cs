@@ -24,13 +24,13 @@ public class ShowOnMinimap : MonoBehaviour
         if(!CheckIfGOSeen())
         {
             var v1 = (m_MinimapCamera.transform.position - transform.position);
-            var v2 = (m_MinimapCamera.transform.position - m_ActualTarget.position);
+            var targetToCamera = (m_MinimapCamera.transform.position - m_ActualTarget.position);
 
-            Debug.DrawRay(m_ActualTarget.position,v2,Color.white);
+            Debug.DrawRay(m_ActualTarget.position,targetToCamera,Color.white);
             
             if (Physics.Raycast(
                         m_ActualTarget.position,
-                        v2,
+                        targetToCamera,
                         out var hitInfo,
                         100f,
                         m_LayerMask)

@@ -14,9 +14,9 @@ public class StateAlarmed : NPCBaseFSM
         }
 		else
 		{
-            foreach (NPCAI allinUse in NPCAIref.AlarmNPCs)
+            foreach (NPCAI alarmNPC in NPCAIref.AlarmNPCs)
             {
-                allinUse.IAmAlarmed();
+                alarmNPC.IAmAlarmed();
             }			
 		}
 	}

@@ -4,7 +4,7 @@ public class SurveillanceCamera : MonoBehaviour
 {
 
     bool swap = false;
-    Vector3 save;
+    Vector3 initialForward;
     [SerializeField]
     float rotationAngle = 45;
 
@@ -13,7 +13,7 @@ public class SurveillanceCamera : MonoBehaviour
 
     private void Start()
     {
-        save = transform.forward;
+        initialForward = transform.forward;
     }
 
     void Update()
@@ -33,7 +33,7 @@ public class SurveillanceCamera : MonoBehaviour
             transform.Rotate(0, -rotationSpeed * Time.deltaTime, 0);
         }
 
-        float angle = Vector3.SignedAngle(transform.forward, save, Vector3.up);
+        float angle = Vector3.SignedAngle(transform.forward, initialForward, Vector3.up);
         if ((angle > rotationAngle / 2 && !swap) || (angle < -rotationAngle / 2 && swap))
         {
             swap = !swap;
@@ -60,7 +60,7 @@ public class SurveillanceCamera : MonoBehaviour
         }
         else
         {
-            Vector3 start = Quaternion.Euler(.0f, rotationAngle / 2, .0f) * save;
+            Vector3 start = Quaternion.Euler(.0f, rotationAngle / 2, .0f) * initialForward;
             for (int i = 0; i < rotationAngle; i++)
             {
                 Vector3 direction = Quaternion.Euler(.0f, -i, .0f) * start;

@@ -133,10 +133,10 @@ public class TutorialController : MonoBehaviour
     {
         Debug.DrawRay(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, Color.white);
         RaycastHit hit;
-        int layerMask = LayerMask.NameToLayer("Default");
-        int layerMask2 = LayerMask.NameToLayer("InteractableItem");
+        int defaultLayer = LayerMask.NameToLayer("Default");
+        int interactableLayer = LayerMask.NameToLayer("InteractableItem");
         // Only the Default and InteractableItem layers are hit, up to 3 units away.
-        if (Physics.Raycast(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, out hit, 3, (1<< layerMask2) | (1 << layerMask)))
+        if (Physics.Raycast(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, out hit, 3, (1<< interactableLayer) | (1 << defaultLayer)))
         {
             // At most one outline stays on: the one on the hit collider itself, and only if that
             // collider has an Outline in its children. Every other outline is turned off.
@@ -213,11 +213,11 @@ public class TutorialController : MonoBehaviour
     {
         Debug.DrawRay(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, Color.white);
         RaycastHit hit;
-        int layerMask = LayerMask.NameToLayer("Default");
-        int layerMask2 = LayerMask.NameToLayer("InteractableItem");
+        int defaultLayer = LayerMask.NameToLayer("Default");
+        int interactableLayer = LayerMask.NameToLayer("InteractableItem");
         // Gaze must stay on a gaze-triggered TriggerReaction for more than 2 s in total to fire
         // it, after which the timer restarts.
-        if (Physics.Raycast(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, out hit, 3, (1 << layerMask2) | (1 << layerMask)))
+        if (Physics.Raycast(m_PlayerTransform.transform.position, m_PlayerTransform.transform.forward, out hit, 3, (1 << interactableLayer) | (1 << defaultLayer)))
         {
             if (hit.collider.GetComponent<TriggerReaction>())
             {
@@ -311,9 +311,7 @@ public class TutorialController : MonoBehaviour
     }
     public float DistanceToAnon(int i)
     {
-        float distance = 0;
-        distance = Vector3.Distance(m_ANONs[i].transform.position, m_PlayerCont.transform.position);
-        return distance;
+        return Vector3.Distance(m_ANONs[i].transform.position, m_PlayerCont.transform.position);
     }
     public bool AnonBeingSeen(int i)
     {
@@ -434,7 +432,7 @@ public class TutorialController : MonoBehaviour
         StartCoroutine(_DeActivateWithDelay(mainCam, 1, true));
         StartCoroutine(_DeActivateWithDelay(thirdCam, 7.5f, false));
     }
-    private IEnumerator _DeActivateWithDelay(GameObject gO, float waittime, bool truefalse)
+    private IEnumerator _DeActivateWithDelay(GameObject gO, float waittime, bool active)
     {
         yield return new WaitForSeconds(waittime);
         // The camera is reset to its initial pose before its active state changes.
@@ -442,6 +440,6 @@ public class TutorialController : MonoBehaviour
         {
             gO.GetComponent<SetCameraToInitial>().SetToInitial();
         }
-        gO.SetActive(truefalse);
+        gO.SetActive(active);
     }
 }

@@ -86,16 +86,16 @@ public sealed class UIInformationBar : MonoBehaviour
             headingParent.transform.parent = bar.transform;
             // The heading scale is centred vertically, and marker "0" sits at mid-screen.
             headingParent.transform.position = new Vector3(bar.transform.position.x, Screen.height / 2f);
-            Image parent = Instantiate(infoLocationPrefab);
-            parent.transform.parent = headingParent.transform;
-            parent.transform.position = new Vector3(bar.transform.position.x - (headingMarkersXOffset * (flipHeadingMarkers ? -1 : 1)), Screen.height / 2f);
-            parent.transform.GetChild(0).GetComponent<Text>().text = "0";
+            Image zeroMarker = Instantiate(infoLocationPrefab);
+            zeroMarker.transform.parent = headingParent.transform;
+            zeroMarker.transform.position = new Vector3(bar.transform.position.x - (headingMarkersXOffset * (flipHeadingMarkers ? -1 : 1)), Screen.height / 2f);
+            zeroMarker.transform.GetChild(0).GetComponent<Text>().text = "0";
             // Mirrors the marker, then mirrors its text again so the label still reads the right
             // way round.
             if(flipHeadingMarkers)
             {
-                parent.transform.localScale = new Vector3(-1, 1, 1);
-                parent.transform.GetChild(0).transform.localScale = new Vector3(-1, 1, 1);
+                zeroMarker.transform.localScale = new Vector3(-1, 1, 1);
+                zeroMarker.transform.GetChild(0).transform.localScale = new Vector3(-1, 1, 1);
             }
             // Adds markers 1 to 90 above and below zero, headingSpacing pixels apart. At 30 px the
             // scale reaches 2700 px each way.
