@@ -113,15 +113,13 @@ public class CreateAnimFromCSV : MonoBehaviour
 
     private string OpenFile()
     {
-        string x = File.ReadAllText(path);
-        return x;
+        return File.ReadAllText(path);
     }
 
     private string[] ReadLine(string line, int i)
     {
         string x = File.ReadAllText(path);
-        string[] allLines = line.Trim().Split(";"[i]);
-        return allLines;
+        return line.Trim().Split(";"[i]);
     }
 
 }

@@ -181,7 +181,7 @@ public class InteractablePickup : InteractableItem
             c.isTrigger = true;
         }
         pickedUp = true;
-        GameObjectExtension.SetLayer(gameObject, 18, true);
+        GameObjectExtension.SetLayer(gameObject, ItemInHand, true);
 
         currentItemIndex = containsItems == null ? 0 : containsItems.Length;
         currentContainsItem = this;
@@ -658,7 +658,7 @@ public class InteractablePickup : InteractableItem
         if (!canThrow && !Inventory.Instance.InventoryOpen) return;
 
         pickedUp = false;
-        GameObjectExtension.SetLayer(gameObject, 13, true);
+        GameObjectExtension.SetLayer(gameObject, InteractableLayer, true);
 
         FinishInteraction();
         transform.parent = null;

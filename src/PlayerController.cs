@@ -471,16 +471,16 @@ public class PlayerController : MonoBehaviour
         var ray = mainCamera.ScreenPointToRay(InputPosition());
 
         var playerCollisionMask = 1 << LayerMask.NameToLayer("PlayerCollision");
-        int interactableItemMask = 1 << 13;
+        int interactableItemMask = 1 << InteractableItem.InteractableLayer;
         int anonLightingMask = 1 << LayerMask.NameToLayer("AnonLighting");
-        int finalMask = ~(interactableItemMask | playerCollisionMask | 1<<18 | anonLightingMask);
+        int finalMask = ~(interactableItemMask | playerCollisionMask | 1 << InteractableItem.ItemInHand | anonLightingMask);
 
         var rayHit = Physics.Raycast(ray, out var hit, float.PositiveInfinity, finalMask);
         var distanceToHighlightCollider = !rayHit ? float.PositiveInfinity : Vector3.Distance(transform.position, hit.point);
 
         Debug.DrawRay(ray.origin, ray.direction * distanceToHighlightCollider, Color.magenta, 1f);
 
-        RaycastHit[] hits = Physics.RaycastAll(ray, distanceToHighlightCollider, 1 << 18 | 1 << 13);
+        RaycastHit[] hits = Physics.RaycastAll(ray, distanceToHighlightCollider, 1 << InteractableItem.ItemInHand | 1 << InteractableItem.InteractableLayer);
 
         var orderedHits = new List<RaycastHit>(hits);
 

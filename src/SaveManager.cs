@@ -83,7 +83,6 @@ public class SaveManager
 
     private void Init()
     {
-        string json = SavePath;
         // With no file, hasSave stays false and saveData stays null.
         TryLoadSaveFile();
     }

@@ -15,7 +15,7 @@ public class ShowOnMinimap : MonoBehaviour
     {
         m_LayerMask = LayerMask.GetMask("OnlyMinimap");
         Physics.IgnoreLayerCollision(0,12,true);
-        Physics.IgnoreLayerCollision(11,12,true);
+        Physics.IgnoreLayerCollision(Data.GameLayers.InformationObjectLayer,12,true);
     }
     
     // Update is called once per frame
@@ -23,7 +23,6 @@ public class ShowOnMinimap : MonoBehaviour
     {
         if(!CheckIfGOSeen())
         {
-            var v1 = (m_MinimapCamera.transform.position - transform.position);
             var targetToCamera = (m_MinimapCamera.transform.position - m_ActualTarget.position);
 
             Debug.DrawRay(m_ActualTarget.position,targetToCamera,Color.white);
@@ -46,12 +45,10 @@ public class ShowOnMinimap : MonoBehaviour
     {
         m_ActualTargetViewPoint = m_MinimapCamera.WorldToViewportPoint(m_ActualTarget.position);
 
-        var result =    m_ActualTargetViewPoint.z > 0f 
+        return m_ActualTargetViewPoint.z > 0f
                         && m_ActualTargetViewPoint.x > 0f 
                         && m_ActualTargetViewPoint.x < 1f 
                         && m_ActualTargetViewPoint.y > 0f 
                         && m_ActualTargetViewPoint.y < 1f;
-
-        return result;
     }
 }
