@@ -44,6 +44,7 @@ public sealed class UIMap : MonoBehaviour
         if (!string.IsNullOrEmpty(request.error))
         {
             Debug.Log(request.error);
+            request.Dispose();
             yield break;
         }
         Texture2D tex = request.texture;
